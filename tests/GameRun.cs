@@ -1,0 +1,35 @@
+using System.Diagnostics;
+
+// Runs the start as a user would: typed commands in, the printed screen out.
+public static class GameRun
+{
+    public static string NewDataDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    public static string Run(string script, string dataDir = null, string scene = null)
+    {
+        dataDir ??= NewDataDir();
+        var psi = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            WorkingDirectory = AppContext.BaseDirectory,
+        };
+        psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Start.dll"));
+        if (scene != null) psi.ArgumentList.Add(scene);
+        psi.ArgumentList.Add("--data");
+        psi.ArgumentList.Add(dataDir);
+        using var p = Process.Start(psi);
+        var err = p.StandardError.ReadToEndAsync();
+        var output = p.StandardOutput.ReadToEndAsync();
+        p.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");
+        p.StandardInput.Close();
+        if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException(output.Result); }
+        return output.Result + err.Result;
+    }
+}
