@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
 using System;
-using SDKJson.Maze;
 
 public class GameMain : MonoBehaviour
 {
@@ -443,7 +442,7 @@ public class GameMain : MonoBehaviour
         isCameraFollow = true;
         CoroutineHelper.Instance.DelayRunByFrame(5, () =>
             {
-                HeroObj.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionZ;
+                HeroObj.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
                 gameState = GameState.Gameing;
             }
         );
@@ -507,7 +506,7 @@ public class GameMain : MonoBehaviour
         UnityEngine.Object.Destroy(HeroObj.GetComponent<Rigidbody2D>());
         CoroutineHelper.Instance.DelayRunByFrame(5, () =>
         {
-            HeroObj.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionZ;
+            HeroObj.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
             IsGameStart = true;
             gameState = GameState.Gameing;
         }
@@ -550,7 +549,7 @@ public class GameMain : MonoBehaviour
     {
         if (HeroObj.GetComponent<Rigidbody2D>() != null)
             return;
-        HeroObj.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionZ;
+        HeroObj.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
     }
 
     public void ResetHeroTransform()
@@ -572,7 +571,7 @@ public class GameMain : MonoBehaviour
         isCameraFollow = true;
         CoroutineHelper.Instance.DelayRunByFrame(5, () =>
             {
-                HeroObj.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionZ;
+                HeroObj.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
                 gameState = GameState.Gameing;
             }
         );

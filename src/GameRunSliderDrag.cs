@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Xml.Serialization;
-using UnityEngine.SceneManagement;
 
 public class GameRunSliderDrag : MonoBehaviour
 {

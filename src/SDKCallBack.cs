@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using AOT;
 using TallaFen.Tools.IAP;
-using IxlaTor.ADSDK;
 
 public class SDKCallBack : MonoBehaviour {
     public bool isReloadBanner = false;//是否是点击大广告关闭后重新拉去小广告

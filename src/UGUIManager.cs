@@ -142,7 +142,7 @@ public class UGUIManager:BaseManager<UGUIManager>
         }
     }
     //打开一个UI面板
-    public T OpenUI<T>(string name, bool isJumpEnter, Action cb, float animationSpeed, params object[] paras) where T : UIBase, new()
+    public T OpenUI<T>(string name, bool isJumpEnter = false, Action cb = null, float animationSpeed = 1, params object[] paras) where T : UIBase, new()
     {
         if (!InstanceList.ContainsKey(name))
         {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Xml.Serialization;
-using UnityEngine.SceneManagement;
 using TallaFen.Tools.IAP;
 using TallaFen.Tools.Shop;
 

@@ -70,7 +70,7 @@ public class UGUI_GameRun : UIBase {
         tx3.gameObject.SetActive(Single<Global>.m_Instance.IsDebug);
 
         tips = resource.transform.ExtFindChild("tips").GetComponent<Text>();
-        tipsBtv = new clTimerBetweenValue(3f, 1f);
+        tipsBtv = new clTimerBetweenValue(3f, 1f, 0f);
 
 
         float vscale = Extension.VerticalScreenGetScaleRate(1080, 1920);

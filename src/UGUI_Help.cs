@@ -15,6 +15,7 @@ public class UGUI_Help : UIBase
             Close(false, false, () =>
             {
                 Single<UGUIManager>.m_Instance.UnLockUI("UGUI_NewMain");
+                Single<UGUIManager>.m_Instance.UnLockUI("UGUI_Main");
                 Single<TimeTaskManager>.m_Instance.AddAimTimeTask(1.5f, () => {
                     Single<Global>.m_Instance.AndroidRequestMicFlag = true;
                 });

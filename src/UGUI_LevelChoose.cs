@@ -210,7 +210,7 @@ public class UGUI_LevelChoose : UIBase
                Close();
 
                Single<StageManager>.m_Instance.StartMarathonGame();
-               Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, null, 1, StageManager.ModeType.StageMode);
+               Single<UGUIManager>.m_Instance.OpenUI<UGUI_GameRun>("UGUI_GameRun", false, null, 1, StageManager.ModeType.MarathonMode);
            },()=> {
                Single<StageManager>.m_Instance.BeginGame();
            });

@@ -129,7 +129,7 @@ public class UGUI_NewClear : UIBase
 
             isNeedRemoveSqr = Single<Global>.m_Instance.CheckIsShowPushAd();
 
-            var flag = Single<Global>.m_Instance.CheckIsShowBigAd();
+            Single<Global>.m_Instance.CheckIsShowBigAd();
         };
     }
 
@@ -219,8 +219,8 @@ public class UGUI_NewClear : UIBase
 
     public void UpdateScore()
     {
-        Single<Global>.m_Instance.mPlayerData.UpdateBestModeScore(curModeType, GetScore);
         int curModeHighScore = Single<Global>.m_Instance.mPlayerData.GetModeScore(curModeType);
+        Single<Global>.m_Instance.mPlayerData.UpdateBestModeScore(curModeType, GetScore);
 
 
         newScore.text = GetScore.ToString();

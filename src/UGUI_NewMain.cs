@@ -4,11 +4,7 @@ using UnityEngine.UI;
 using Spine;
 using Spine.Unity;
 using Newtonsoft.Json;
-using IxlaTor.Game.EditMeshUITool;
-using DG.Tweening;
 using Random = UnityEngine.Random;
-using IxlaTor.xFrame2D.Manager;
-using IxlaTor.Game.ProceduralUI.Scripts;
 
 public class UGUI_NewMain : UIBase
 {
@@ -215,7 +211,7 @@ public class UGUI_NewMain : UIBase
 
     public void AddExiteMoreBtn(Transform tran)
     {
-        GameObject go = Instantiate(tran.Find("btnBoard/stage").gameObject) as GameObject;
+        GameObject go = GameObject.Instantiate(tran.Find("btnBoard/stage").gameObject) as GameObject;
         go.AttachUGUIOnClick(delegate (GameObject b) {
             WFSDKMgr.Instance.ShowNoRewardGG(2, 3, 1);
             //退出确认弹窗

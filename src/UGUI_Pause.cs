@@ -2,10 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json;
-using IxlaTor.Game.EditMeshUITool;
-using DG.Tweening;
 using Random = UnityEngine.Random;
-using IxlaTor.Game.ProceduralUI.Scripts;
 
 public class UGUI_Pause : UIBase
 {

@@ -3,7 +3,6 @@
  * fresh-install state.
  */
 using UnityEngine;
-using UnityEngine.UI.Extensions;
 using UnityEngine.UI;
 public class UGUI_Test : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Xml.Serialization;
-using UnityEngine.SceneManagement;
 
 public class UIBase
 {
@@ -208,6 +207,7 @@ public class UIBase
         if (a == null || resource.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime >= 1)
         {
             state = UIState.Run;
+            UnLock();
             if (EnterFinishCb != null)
             {
                 EnterFinishCb();
@@ -216,7 +216,6 @@ public class UIBase
             {
                 callBack();
             }
-            UnLock();
             if (a != null)
             {
                 a.Rebind();

@@ -116,7 +116,7 @@ public class Global : BaseManager<Global>
         else
         {
             PushAdCount = 0;
-            TelbetorPromo.ShowTelbetorSquare();
+            TelbetorPromo.ShowTelbetorSquare(0, 0);
             return true;
         }
     }

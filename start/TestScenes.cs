@@ -1,9 +1,126 @@
 // The first commit's test scenes, picked by the start's argument.
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using Spine.Unity;
+using UnityEngine;
+
 public static class TestScenes
 {
+    // What `show` prints for the scene: positions and values its script changes.
+    static List<System.Func<string>> m_ShowLines = new List<System.Func<string>>();
+
     // Builds the named test scene; false when there is none of that name.
     public static bool Build(string name)
     {
-        return false;
+        List<GameObject> objs = new List<GameObject>();
+        switch (name)
+        {
+            case "ColliderTest":
+                {
+                    GameObject pic1 = Pic(objs, "pic1", -2);
+                    GameObject pic2 = Pic(objs, "pic2", 2);
+                    pic1.AddComponent<Rigidbody2D>().gravityScale = 0;
+                    ColliderTest ct = NewObject(objs, "ColliderTest", Vector3.zero).AddComponent<ColliderTest>();
+                    ct.pic1 = pic1;
+                    ct.pic2 = pic2;
+                    m_ShowLines.Add(() => "pic1 " + Fmt(pic1.transform.position) + " pic2 " + Fmt(pic2.transform.position));
+                    break;
+                }
+            case "threeDTest":
+                {
+                    GameObject cube = NewObject(objs, "Cube", Vector3.zero);
+                    GameObject cam = NewObject(objs, "Main Camera", new Vector3(0, 0, -10));
+                    cam.tag = "MainCamera";
+                    cam.AddComponent<Camera>();
+                    threeDTest t = NewObject(objs, "threeDTest", Vector3.zero).AddComponent<threeDTest>();
+                    t.cube = cube;
+                    t.camera = cam;
+                    t.dis = 10;
+                    m_ShowLines.Add(() => "cube " + Fmt(cube.transform.position) + " yaw " + Fmt(cube.transform.eulerAngles.y)
+                        + " camera " + Fmt(cam.transform.position));
+                    break;
+                }
+            case "SoundTest":
+                {
+                    GameObject go = NewObject(objs, "SoundTest", Vector3.zero);
+                    SoundTest st = go.AddComponent<SoundTest>();
+                    st.AudioInput = go.AddComponent<AudioSource>();
+                    st.ml = go.AddComponent<MicrophoneListener>();
+                    break;
+                }
+            case "Test":
+                {
+                    GameObject hero = NewObject(objs, "hero", Vector3.zero);
+                    SkeletonAnimation sk = hero.AddComponent<SkeletonAnimation>();
+                    sk.skeletonDataAsset = Resources.Load<SkeletonDataAsset>("Spine/Hero/1/Character1_SkeletonData");
+                    NewObject(objs, "Test", Vector3.zero).AddComponent<Test>().obj = hero;
+                    m_ShowLines.Add(() => "animation " + sk.state.GetCurrent(0));
+                    break;
+                }
+            case "UGUI_Test":
+                {
+                    NewObject(objs, "UGUI_Test", Vector3.zero).AddComponent<UGUI_Test>().IsDeleteData = true;
+                    m_ShowLines.Add(() => "saved data " + PlayerPrefs.HasKey("playerData"));
+                    break;
+                }
+            case "SelfAdapting":
+                {
+                    GameObject cam = NewObject(objs, "Main Camera", new Vector3(0, 0, -10));
+                    cam.tag = "MainCamera";
+                    Camera c = cam.AddComponent<Camera>();
+                    c.orthographic = true;
+                    c.orthographicSize = 5;
+                    SelfAdapting sa = NewObject(objs, "SelfAdapting", Vector3.zero).AddComponent<SelfAdapting>();
+                    sa.StandWidthPixel = 640;
+                    sa.StandHeightPixel = 960;
+                    sa.RenderCamera = c;
+                    m_ShowLines.Add(() => "camera size " + Fmt(c.orthographicSize));
+                    break;
+                }
+            default:
+                return false;
+        }
+        for (int i = 0; i < objs.Count; i++)
+        {
+            objs[i].SetActive(true);
+        }
+        return true;
+    }
+
+    public static void Show(TextWriter output)
+    {
+        for (int i = 0; i < m_ShowLines.Count; i++)
+        {
+            output.WriteLine(m_ShowLines[i]());
+        }
+    }
+
+    // Objects start inactive so their fields are set before Awake.
+    static GameObject NewObject(List<GameObject> objs, string name, Vector3 pos)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.position = pos;
+        objs.Add(go);
+        return go;
+    }
+
+    static GameObject Pic(List<GameObject> objs, string name, float x)
+    {
+        GameObject go = NewObject(objs, name, new Vector3(x, 0, 0));
+        go.AddComponent<BoxCollider2D>().size = Vector2.one;
+        go.AddComponent<TestColliderA>();
+        return go;
+    }
+
+    static string Fmt(float v)
+    {
+        return v.ToString("0.00", CultureInfo.InvariantCulture);
+    }
+
+    static string Fmt(Vector3 v)
+    {
+        return Fmt(v.x) + "," + Fmt(v.y) + "," + Fmt(v.z);
     }
 }

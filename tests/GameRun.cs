@@ -10,7 +10,7 @@ public static class GameRun
         return dir;
     }
 
-    public static string Run(string script, string dataDir = null, string scene = null)
+    public static string Run(string script, string dataDir = null, string scene = null, Dictionary<string, string> env = null)
     {
         dataDir ??= NewDataDir();
         var psi = new ProcessStartInfo("dotnet")
@@ -20,6 +20,7 @@ public static class GameRun
             RedirectStandardError = true,
             WorkingDirectory = AppContext.BaseDirectory,
         };
+        foreach (var e in env ?? new()) psi.Environment[e.Key] = e.Value;
         psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Start.dll"));
         if (scene != null) psi.ArgumentList.Add(scene);
         psi.ArgumentList.Add("--data");

@@ -30,6 +30,7 @@ namespace TallaFen.Tools.Shop.View
 		protected override void OnShow()
 		{
 			base.OnShow();
+			BeginLottery();
 
 			if (!Shop.Inst.IsNoAds)
 				IxlatorIAPSDK.hideBanner();
