@@ -237,7 +237,7 @@ public class GameMain : MonoBehaviour
 		
 		if(gr != null)
 		{
-            int rate = (int)((this.HeroObj.transform.localPosition - originalPos).x / Single<StageManager>.m_Instance.totalDis *100);
+            int rate = (int)((this.HeroObj.transform.position - originalPos).x / Single<StageManager>.m_Instance.totalDis *100);
 
 			if(Single<StageManager>.m_Instance.stageRate < rate)
 			{

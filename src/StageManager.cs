@@ -21,7 +21,7 @@ public class StageManager : BaseManager<StageManager>
     public int CurStageIndex;
     public float totalDis;                 //关卡起点到终点的距离
     public int stageRate;                  //关卡完成度
-    public bool isHaveRelive;              //本局是否已复活过
+    public bool isHaveRelive;              //本局是否已给过复活机会
     public float hurdleSpeed = 5f;         //跨栏模式的奔跑速度
 
     private const float JumpCoolTime = 0.3f;

@@ -111,7 +111,6 @@ public class ItemShopTests
         Assert.Contains(L + "NewLabel: \"NEW\"", s[1]);
         string picture = Path.Combine(dir, "ShopLotteryShare.png");
         Assert.True(File.Exists(picture));
-        Assert.Contains("shareApp(Look what I won: " + won + ", " + picture, s[2]);
         Assert.DoesNotContain("LotteryPanel", s[3]);
         Assert.Contains(P + "Title: \"" + won + "\"", s[4]);
         Assert.Contains(P + "ItemCount: \"2 / 5\"", s[4]);

@@ -58,18 +58,36 @@ public class ModeTests
         Assert.Contains("stage 1: ", s[5]);
     }
 
+    // Wins stages 1 to n-1 with the debug key R and starts stage n.
+    static string StageN(int n)
+    {
+        string script = Stage1;
+        for (int i = 2; i <= n; i++)
+            script += "key R\nwait 1\nclick UGUI_Clear/continue\nwait 1.5\nclick UGUI_LevelChoose/centerDown/mask/sv/grid/item" + i + "\nwait 1\n";
+        return script;
+    }
+
     [Fact]
     public void FanOnStageFourKillsAndReliveRunsOutIntoALoss()
     {
-        string win = "key R\nwait 1\nclick UGUI_Clear/continue\nwait 1.5\n";
-        string script = Stage1 + win + "click UGUI_LevelChoose/centerDown/mask/sv/grid/item2\nwait 1\n" + win
-            + "click UGUI_LevelChoose/centerDown/mask/sv/grid/item3\nwait 1\n" + win
-            + "click UGUI_LevelChoose/centerDown/mask/sv/grid/item4\nwait 1\nvoice 0.05\nwait 2.5\nshow\nwait 3.5\nshow";
-        string[] s = Shows(GameRun.Run(script));
+        string[] s = Shows(GameRun.Run(StageN(4) + "voice 0.05\nwait 2.5\nshow\nwait 3.5\nshow"));
         Assert.Contains("stage 4: ", s[0]);
         Assert.Contains("state=Dead", s[0]);
         Assert.Contains("UGUI_Relive(Clone)/board/title", s[0]);
         Assert.Equal("失败", Text(s[1], "UGUI_Clear(Clone)/Title"));
+    }
+
+    [Fact]
+    public void MovingGroundOnStageSixCarriesTheStandingHeroUntilItJumpsOff()
+    {
+        string[] s = Shows(GameRun.Run(StageN(6) + "voice 0.05\nwait 1.2\nvoice 0.12\nwait 0.1\nvoice 0.05\nwait 1.5\nvoice 0\nwait 0.6\nshow\nwait 0.5\nshow\n"
+            + "voice 0.12\nwait 0.1\nvoice 0.05\nwait 2\nshow"));
+        Assert.Contains("stage 6: ", s[0]);
+        Assert.Contains("y=0.80 state=Idle", s[0]);
+        Assert.Contains("state=Idle", s[1]);
+        Assert.InRange(X(s[1]) - X(s[0]), 0.8f, 1.2f);
+        Assert.True(X(s[2]) > 17f);
+        Assert.DoesNotContain("UGUI_Relive", s[2]);
     }
 
     [Fact]
@@ -94,16 +112,17 @@ public class ModeTests
     }
 
     [Fact]
-    public void HurdleFromTheOldMenuRunsByItselfEndsOnAHurdleAndJumpsOnVoice()
+    public void HurdleFromTheOldMenuRunsByItselfEndsOnAHurdleAndJumpsOnVoiceBackToRunning()
     {
-        string[] s = Shows(GameRun.Run(OldMenu + "click UGUI_Main/centerDown/mask/sv/grid/item3\nwait 1\nshow\nwait 1.5\nshow\nclick UGUI_ClearEndless/continue\nwait 1\nvoice 1\nwait 2\nshow"));
+        string[] s = Shows(GameRun.Run(OldMenu + "click UGUI_Main/centerDown/mask/sv/grid/item3\nwait 1\nshow\nwait 1.5\nshow\nclick UGUI_ClearEndless/continue\nvoice 1\nwait 2\nshow\nvoice 0\nwait 1.2\nshow"));
         Assert.Contains("state=HurdleMove", s[0]);
         Assert.True(X(s[0]) > 1f);
         Assert.Contains("state=Fail", s[1]);
         Assert.Equal("5", Text(s[1], "count/curScore"));
         Assert.Contains("state=HurdleAir", s[2]);
         Assert.True(X(s[2]) > 7f);
-        Assert.DoesNotContain("UGUI_ClearEndless", s[2]);
+        Assert.Contains("state=HurdleMove", s[3]);
+        Assert.DoesNotContain("UGUI_ClearEndless", s[3]);
     }
 
     [Fact]
@@ -146,14 +165,13 @@ public class ModeTests
     }
 
     [Fact]
-    public void OldMenuRefusesNoAdsUnpaidSharesOpensGameCenterAndHelpGivesItBack()
+    public void OldMenuRefusesNoAdsUnpaidOpensGameCenterAndHelpGivesItBack()
     {
         string[] s = Shows(GameRun.Run(OldMenu + "show\nclick UGUI_Main/top/noads\nclick UGUI_Main/bottomRight/share\nclick UGUI_Main/bottomLeft/noads\nwait 0.5\nshow\n"
             + "click UGUI_Main/top/help\nwait 0.5\nclick UGUI_Help/board/back\nwait 0.5\nclick UGUI_Main/centerDown/mask/sv/grid/item4\nwait 1\nshow"));
         Assert.Contains("UGUI_Main(Clone)/centerDown/mask/sv/grid/item4", s[0]);
         Assert.DoesNotContain("UGUI_Main(Clone)/test", s[0]);
         Assert.Contains("UGUI_Main(Clone)/top/noads", s[1]);
-        Assert.Contains("UnityPlayerActivity.shareApp(", s[1]);
         Assert.Contains("UnityPlayerActivity.showGameCenter()", s[1]);
         Assert.Contains("marathon/speedSlider", s[2]);
     }

@@ -1,4 +1,4 @@
-// Stands in for Unity's events (UnityEngine.Events: UnityEvent, UnityEvent<T0>, UnityAction): listeners added by code, and persistent calls set in a .prefab ("@path:Component.Method").
+// Stands in for Unity's events (UnityEngine.Events: UnityEvent, UnityEvent<T0>, UnityAction; UnityEngine.EventSystems.UIBehaviour): listeners added by code, and persistent calls set in a .prefab as "[@path:]Component.Method" (the prefab root without a path).
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -81,8 +81,7 @@ namespace UnityEngine
         {
             var colliders = Engine.s_Objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BoxCollider2D>()).Where(c => c.enabled).ToList();
             var bodies = Engine.s_Objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).Where(b => b.simulated).ToList();
-            var owner = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
-            owner = owner.ToDictionary(p => p.Key, p => p.Value != null && p.Value.simulated && p.Value.gameObject.activeInHierarchy ? p.Value : null);
+            var owner = colliders.ToDictionary(c => c, c => bodies.Contains(c.attachedRigidbody) ? c.attachedRigidbody : null);
             var contacts = new Dictionary<(BoxCollider2D, BoxCollider2D), bool>();
 
             foreach (Rigidbody2D rb in bodies)
