@@ -49,7 +49,7 @@ public class FadeManager : BaseManager<FadeManager>
             {
                 m_IsCovered = true;
                 m_Tbv.reset();
-                        if (m_OnCovered != null)
+                if (m_OnCovered != null)
                 {
                     m_OnCovered();
                 }

@@ -14,12 +14,6 @@ public class LocalizationManager : BaseManager<LocalizationManager>
 
     private Language m_Language = Language.EN;
 
-    public override bool Init(params object[] pParas)
-    {
-        m_Language = Localization.GetLanguage() == Localization.LANGUAGE_SIMPLIFIED_CHINESE ? Language.CN : Language.EN;
-        return true;
-    }
-
     public void SetLanguage(Language language)
     {
         m_Language = language;

@@ -13,8 +13,8 @@ public static class ShopScene
         shopObj.AddComponent<AudioSource>();
         var shop = shopObj.AddComponent<Shop>();
         shop.m_NoadsID_Android = "noads";
-        shop.m_AppName_Android = "Voice Runner";
-        shop.m_AppID_Android = "voicerunner";
+        shop.m_AppName_Android = "Game";
+        shop.m_AppID_Android = "game";
         shop.m_ButtonAudioClip = Resources.Load<AudioClip>("Shop/ShopButton");
 
         var models = Child(shopObj, "ShopItems").AddComponent<ShopItems>();

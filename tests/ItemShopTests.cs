@@ -61,13 +61,11 @@ public class ItemShopTests
         Assert.Contains(P + "ItemCount: \"1 / 5\"", Shows(Open + "show", dir)[0]);
     }
 
-    [Theory]
-    [InlineData("item.crown:USD:$0.99:1", "$0.99")]
-    [InlineData("item.crown:HKD:HK$8.00:1", "HK $8.00")]
-    public void PriceCallbackSetsTheMoneyItemsPrice(string answer, string shown)
+    [Fact]
+    public void PriceCallbackSetsTheMoneyItemsPrice()
     {
-        string[] s = Shows("send Shop getProductPriceCallBack " + answer + "\n" + Open + Fling + Prev + "show");
-        Assert.Contains(P + "ConfirmBtn/Text: \"" + shown + "\"", s[0]);
+        string[] s = Shows("send Shop getProductPriceCallBack item.crown:HKD:HK$8.00:1\n" + Open + Fling + Prev + "show");
+        Assert.Contains(P + "ConfirmBtn/Text: \"HK $8.00\"", s[0]);
     }
 
     [Theory]

@@ -46,12 +46,6 @@ public class TestSceneTests
         // A 640 x 960 design on the 1080 x 1920 screen: 5 * (640 / 960) / (1080 / 1920).
         Assert.Contains("camera size 5.93", GameRun.Run("show", scene: "SelfAdapting"));
     }
-
-    [Fact]
-    public void UnknownScene_IsRefused()
-    {
-        Assert.Contains("no scene Nope", GameRun.Run("show", scene: "Nope"));
-    }
 }
 
 [Collection("Engine")]

@@ -6,15 +6,12 @@ namespace Spine.Unity
 {
     public class SkeletonDataAsset : ScriptableObject { }
 
-    // Initialize builds the animation state from the data asset (none without one) and plays the starting animation if set.
-    public class SkeletonAnimation : MonoBehaviour, ITick
+    // Initialize builds the animation state from the data asset (none without one).
+    public class SkeletonAnimation : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
-        public string AnimationName;
-        public bool loop;
         public float timeScale = 1f;
         public Spine.AnimationState state;
-        public Spine.AnimationState AnimationState => state;
 
         void Awake() => Initialize(false);
 
@@ -22,18 +19,15 @@ namespace Spine.Unity
         {
             if (state != null && !overwrite) return;
             state = skeletonDataAsset == null ? null : new Spine.AnimationState();
-            if (state != null && !string.IsNullOrEmpty(AnimationName)) state.SetAnimation(0, AnimationName, loop);
         }
-
-        void ITick.Tick(float dt) => state?.Update(dt * timeScale);
     }
 
-    public class SkeletonGraphic : MaskableGraphic, ITick
+    // Initialize builds the animation state from the data asset (none without one) and plays the starting animation if set.
+    public class SkeletonGraphic : MaskableGraphic
     {
         public SkeletonDataAsset skeletonDataAsset;
         public string startingAnimation;
         public bool startingLoop;
-        public float timeScale = 1f;
         Spine.AnimationState m_State;
         public Spine.AnimationState AnimationState => m_State;
 
@@ -45,7 +39,5 @@ namespace Spine.Unity
             m_State = skeletonDataAsset == null ? null : new Spine.AnimationState();
             if (m_State != null && !string.IsNullOrEmpty(startingAnimation)) m_State.SetAnimation(0, startingAnimation, startingLoop);
         }
-
-        void ITick.Tick(float dt) => m_State?.Update(dt * timeScale);
     }
 }

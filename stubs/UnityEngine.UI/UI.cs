@@ -33,9 +33,8 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        // Unset, the target graphic is the object's own Image, as the editor sets it.
-        public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image ?? GetComponent<Image>(); set => targetGraphic = value; }
+        // The object's own Image, as the editor sets it.
+        public Image image => GetComponent<Image>();
     }
 
     public class Button : Selectable
@@ -48,17 +47,15 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue = 0f;
-        public float maxValue = 1f;
         float m_Value;
 
-        // A change made while the slider is in the scene calls onValueChanged, as in Unity.
+        // Kept within 0..1; a change made while the slider is in the scene calls onValueChanged, as in Unity.
         public float value
         {
             get => m_Value;
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp01(value);
                 if (v == m_Value) return;
                 m_Value = v;
                 if (gameObject != null && gameObject.m_Scene) onValueChanged.Invoke(v);
@@ -68,7 +65,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content;
         public bool vertical = true;
         public float verticalNormalizedPosition;
     }

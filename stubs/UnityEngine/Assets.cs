@@ -40,7 +40,7 @@ namespace UnityEngine
                 return type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
             }
             if (type == typeof(TextAsset) || (type == typeof(Object) && text != null))
-                return text == null ? null : Cached(text, typeof(TextAsset), () => new TextAsset(File.ReadAllText(text)) { m_Bytes = File.ReadAllBytes(text) });
+                return text == null ? null : Cached(text, typeof(TextAsset), () => new TextAsset(File.ReadAllText(text)));
             string file = other ?? text;
             if (file == null) return null;
             if (type == typeof(Object))
@@ -55,7 +55,6 @@ namespace UnityEngine
             if (s_Cache.TryGetValue((file, type), out Object o) && o) return o;
             o = make();
             o.name = Path.GetFileNameWithoutExtension(file);
-            if (o is Sprite s) s.m_Texture.name = o.name;
             return s_Cache[(file, type)] = o;
         }
 
@@ -151,11 +150,10 @@ namespace UnityEngine
             {
                 if (key == "active") go.m_ActiveSelf = bool.Parse(value);
                 else if (key == "tag") go.tag = value;
-                else if (key == "layer") go.layer = int.Parse(value);
                 else throw new FormatException("GameObject has no " + key);
                 return;
             }
-            if (target is Transform) key = key switch { "pos" => "localPosition", "rot" => "localEulerAngles", "scale" => "localScale", "size" => "sizeDelta", "anchoredPos" => "anchoredPosition", _ => key };
+            if (target is Transform) key = key switch { "pos" => "localPosition", "scale" => "localScale", "size" => "sizeDelta", "anchoredPos" => "anchoredPosition", _ => key };
             for (Type t = target.GetType(); t != null; t = t.BaseType)
             {
                 const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -225,17 +223,11 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string m_Text;
-        internal byte[] m_Bytes;
-        public TextAsset(string text) { m_Text = text; m_Bytes = Encoding.UTF8.GetBytes(text); }
+        public TextAsset(string text) { m_Text = text; }
         public string text => m_Text;
-        public byte[] bytes => m_Bytes;
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; } = 16;
-        public virtual int height { get; } = 16;
-    }
+    public class Texture : Object { }
 
     public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
@@ -245,16 +237,12 @@ namespace UnityEngine
         readonly TextureFormat m_Format;
         readonly Color[] m_Pixels;
 
-        internal Texture2D() : this(16, 16) { }
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        internal Texture2D() : this(16, 16, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
             m_Width = width; m_Height = height; m_Format = format;
             m_Pixels = Enumerable.Repeat(Color.white, width * height).ToArray();
         }
-
-        public override int width => m_Width;
-        public override int height => m_Height;
 
         // Nothing is drawn here: the screen reads as the dark grey of an empty frame.
         public void ReadPixels(Rect source, int destX, int destY)
@@ -314,12 +302,7 @@ namespace UnityEngine
         }
     }
 
-    public class Sprite : Object
-    {
-        internal Texture2D m_Texture = new Texture2D();
-        public Texture2D texture => m_Texture;
-        public Rect rect => new Rect(0, 0, m_Texture.width, m_Texture.height);
-    }
+    public class Sprite : Object { }
 
     public class Shader : Object
     {

@@ -9,7 +9,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float aspect => (float)Screen.width / Screen.height;
 
         public static Camera main => Engine.s_Objects.ToArray()
@@ -25,15 +24,11 @@ namespace UnityEngine
         }
     }
 
-    public class Canvas : EventSystems.UIBehaviour
-    {
-        public Camera worldCamera;
-    }
+    public class Canvas : EventSystems.UIBehaviour { }
 
     public class Renderer : Component
     {
         Material[] m_Materials = new Material[0];
-        public bool enabled = true;
 
         public Material material
         {
@@ -48,7 +43,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public struct AnimatorStateInfo
@@ -85,8 +79,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool mute;
         public bool loop;
         bool m_Playing;
 
@@ -105,13 +97,13 @@ namespace UnityEngine
 
         void Record(AudioClip c)
         {
-            if (c != null && !mute && volume > 0 && isActiveAndEnabled) Engine.Sounds.Add(c.name);
+            if (c != null && isActiveAndEnabled) Engine.Sounds.Add(c.name);
         }
 
         // What the source plays now: the microphone's level when its clip plays, else silence.
         public void GetOutputData(float[] samples, int channel)
         {
-            if (m_Playing && clip != null && clip.m_Microphone && !mute) clip.GetData(samples, 0);
+            if (m_Playing && clip != null && clip.m_Microphone) clip.GetData(samples, 0);
             else System.Array.Clear(samples, 0, samples.Length);
         }
     }

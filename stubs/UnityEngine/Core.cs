@@ -32,7 +32,6 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
-        public static Object Instantiate(Object original) => Engine.Clone(original);
 
         internal Object CloneAsset()
         {
@@ -51,9 +50,7 @@ namespace UnityEngine
         Transform m_Transform;
 
         public string tag = "Untagged";
-        public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -151,11 +148,12 @@ namespace UnityEngine
         internal bool Send(string methodName, object value)
         {
             bool received = false;
+            int count = value == null ? 0 : 1;
             foreach (Component c in m_Components.ToArray())
-                if (c is MonoBehaviour mb && !mb.m_Destroyed && Engine.FindMethod(mb.GetType(), methodName) != null)
+                if (c is MonoBehaviour mb && !mb.m_Destroyed && Engine.FindMethod(mb.GetType(), methodName, count) != null)
                 {
                     received = true;
-                    Engine.Call(mb, methodName, value);
+                    Engine.Call(mb, methodName, value, count);
                 }
             return received;
         }
@@ -184,14 +182,9 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject.transform;
         public override string name { get => m_GameObject?.name; set => m_GameObject.name = value; }
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
     }
 
     public enum Space { World, Self }
@@ -214,7 +207,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -289,9 +281,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100, 100);
 
         public Vector2 anchoredPosition
@@ -301,22 +290,22 @@ namespace UnityEngine
         }
         public Vector2 offsetMin
         {
-            get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
+            get => anchoredPosition - sizeDelta * 0.5f;
             set
             {
                 Vector2 d = value - offsetMin;
                 sizeDelta -= d;
-                anchoredPosition += Vector2.Scale(d, Vector2.one - pivot);
+                anchoredPosition += d * 0.5f;
             }
         }
         public Vector2 offsetMax
         {
-            get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
+            get => anchoredPosition + sizeDelta * 0.5f;
             set
             {
                 Vector2 d = value - offsetMax;
                 sizeDelta += d;
-                anchoredPosition += Vector2.Scale(d, pivot);
+                anchoredPosition += d * 0.5f;
             }
         }
     }
@@ -351,12 +340,9 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, (IEnumerator)r, methodName);
         }
         public void StopCoroutine(IEnumerator routine) => m_Coroutines.RemoveAll(c => c.m_Root == routine);
-        public void StopCoroutine(Coroutine routine) => m_Coroutines.Remove(routine);
         public void StopCoroutine(string methodName) => m_Coroutines.RemoveAll(c => c.m_Method == methodName);
 
         public void Invoke(string methodName, float time) => m_Invokes.Add((methodName, Time.time + time));
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -367,17 +353,11 @@ namespace UnityEngine
         internal MonoBehaviour m_Owner;
         internal object m_Wait;
         internal int m_Frame;
-        internal float m_Until;
         internal bool m_Done;
     }
 
     public class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float m_Seconds;
-        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-    }
 
     public class ScriptableObject : Object { }
 

@@ -57,7 +57,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.s_FrameCount++;
-            Time.s_DeltaTime = FrameTime * Time.timeScale;
+            Time.s_DeltaTime = FrameTime;
             Time.s_Time += Time.s_DeltaTime;
             StartPass();
             s_FixedTime += Time.s_DeltaTime;
@@ -120,7 +120,7 @@ namespace UnityEngine
             if (s_Methods.TryGetValue((type, name + maxParams), out MethodInfo m)) return m;
             for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(x => x.Name == name && x.GetParameters().Length <= maxParams).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+                    .Where(x => x.Name == name && x.GetParameters().Length <= maxParams).OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
             return s_Methods[(type, name + maxParams)] = m;
         }
 
@@ -213,7 +213,6 @@ namespace UnityEngine
                 if (y is IEnumerator inner) { co.m_Stack.Push(inner); continue; }
                 co.m_Wait = y;
                 co.m_Frame = Time.s_FrameCount;
-                co.m_Until = y is WaitForSeconds w ? Time.s_Time + w.m_Seconds : 0;
                 return;
             }
             co.m_Done = true;
@@ -229,7 +228,6 @@ namespace UnityEngine
                     bool ready = co.m_Wait switch
                     {
                         WaitForEndOfFrame _ => true,
-                        WaitForSeconds _ => Time.s_Time >= co.m_Until - 1e-5f,
                         Coroutine c => c.m_Done,
                         _ => Time.s_FrameCount > co.m_Frame,
                     };
@@ -299,7 +297,7 @@ namespace UnityEngine
 
         static GameObject Build(GameObject src, Dictionary<object, object> map, bool root)
         {
-            GameObject go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
+            GameObject go = new GameObject(src.name) { tag = src.tag };
             go.m_ActiveSelf = false;
             map[src] = go;
             if (src.transform is RectTransform) go.AddComponent<RectTransform>();
@@ -319,7 +317,7 @@ namespace UnityEngine
                 dt.m_LocalPosition = st.m_LocalPosition; dt.m_LocalRotation = st.m_LocalRotation; dt.m_LocalScale = st.m_LocalScale;
                 if (st is RectTransform sr && dt is RectTransform dr)
                 {
-                    dr.anchorMin = sr.anchorMin; dr.anchorMax = sr.anchorMax; dr.pivot = sr.pivot; dr.sizeDelta = sr.sizeDelta;
+                    dr.sizeDelta = sr.sizeDelta;
                 }
                 return;
             }

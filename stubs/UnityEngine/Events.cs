@@ -6,7 +6,6 @@ using System.Reflection;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public abstract class UnityEventBase
     {
@@ -47,14 +46,7 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-        public void RemoveAllListeners() => m_Calls.Clear();
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(arg0);
-            foreach (UnityAction<T0> a in m_Calls.ToArray()) a(arg0);
-        }
+        public void Invoke(T0 arg0) => InvokePersistent(arg0);
     }
 }
 

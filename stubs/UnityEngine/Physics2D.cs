@@ -5,35 +5,22 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
+    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezeRotation = 4 }
 
     public class Rigidbody2D : Component
     {
         internal Vector2 m_Force;
         public Vector2 velocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public RigidbodyConstraints2D constraints;
-        public RigidbodyType2D bodyType;
-        public bool simulated = true;
 
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-
-        // A force acts over the next physics step; an impulse changes the velocity at once.
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (bodyType != RigidbodyType2D.Dynamic) return;
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
-            else m_Force += force;
-        }
+        // A force acts over the next physics step.
+        public void AddForce(Vector2 force) => m_Force += force;
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         public Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>();
     }
 
@@ -44,14 +31,12 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public ContactPoint2D[] contacts { get; internal set; }
@@ -69,9 +54,8 @@ namespace UnityEngine
             public static Box Of(BoxCollider2D c)
             {
                 Vector3 s = c.transform.lossyScale, p = c.transform.position;
-                float cx = p.x + c.offset.x * s.x, cy = p.y + c.offset.y * s.y;
                 float hx = Math.Abs(c.size.x * s.x) / 2, hy = Math.Abs(c.size.y * s.y) / 2;
-                return new Box { minX = cx - hx, maxX = cx + hx, minY = cy - hy, maxY = cy + hy };
+                return new Box { minX = p.x - hx, maxX = p.x + hx, minY = p.y - hy, maxY = p.y + hy };
             }
             public float OverlapX(Box o) => Math.Min(maxX, o.maxX) - Math.Max(minX, o.minX);
             public float OverlapY(Box o) => Math.Min(maxY, o.maxY) - Math.Max(minY, o.minY);
@@ -80,22 +64,19 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var colliders = Engine.s_Objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BoxCollider2D>()).Where(c => c.enabled).ToList();
-            var bodies = Engine.s_Objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).Where(b => b.simulated).ToList();
+            var bodies = Engine.s_Objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList();
             var owner = colliders.ToDictionary(c => c, c => bodies.Contains(c.attachedRigidbody) ? c.attachedRigidbody : null);
             var contacts = new Dictionary<(BoxCollider2D, BoxCollider2D), bool>();
 
             foreach (Rigidbody2D rb in bodies)
             {
-                if (rb.bodyType == RigidbodyType2D.Static) continue;
                 Vector2 v = rb.velocity;
-                if (rb.bodyType == RigidbodyType2D.Dynamic) v += (gravity * rb.gravityScale + rb.m_Force / rb.mass) * dt;
+                v += (gravity * rb.gravityScale + rb.m_Force) * dt;
                 rb.m_Force = Vector2.zero;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
                 BoxCollider2D own = colliders.FirstOrDefault(c => owner[c] == rb && !c.isTrigger);
                 Box prev = own != null ? Box.Of(own) : default;
                 rb.transform.position += (Vector3)(v * dt);
-                if (own != null && rb.bodyType == RigidbodyType2D.Dynamic)
+                if (own != null)
                     foreach (BoxCollider2D other in colliders)
                     {
                         if (other.isTrigger || owner[other] == rb) continue;
@@ -126,8 +107,7 @@ namespace UnityEngine
                     float ox = ba.OverlapX(bb), oy = ba.OverlapY(bb);
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool touching = trigger ? ox > 0 && oy > 0 : (ox > 1e-4f && oy > -Skin) || (oy > 1e-4f && ox > -Skin);
-                    bool dynamic = owner[a].bodyType == RigidbodyType2D.Dynamic || owner[b]?.bodyType == RigidbodyType2D.Dynamic;
-                    if (touching && (trigger || dynamic)) contacts[Key(a, b)] = trigger;
+                    if (touching) contacts[Key(a, b)] = trigger;
                 }
             }
 
@@ -165,7 +145,7 @@ namespace UnityEngine
             object arg = trigger ? (object)other : new Collision2D
             {
                 collider = other,
-                contacts = new[] { new ContactPoint2D { point = self.transform.position, normal = Normal(self, other) } },
+                contacts = new[] { new ContactPoint2D { normal = Normal(self, other) } },
             };
             var targets = new List<GameObject> { self.gameObject };
             GameObject body = self.attachedRigidbody?.gameObject;

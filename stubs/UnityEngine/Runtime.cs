@@ -13,9 +13,7 @@ namespace UnityEngine
         internal static bool s_InFixed;
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_DeltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
         public static float time => s_Time;
-        public static int frameCount => s_FrameCount;
     }
 
     public enum KeyCode
@@ -30,14 +28,13 @@ namespace UnityEngine
     {
         public static bool GetKey(KeyCode key) => Engine.s_Keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => Engine.s_Keys.Contains(key) && !Engine.s_PrevKeys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !Engine.s_Keys.Contains(key) && Engine.s_PrevKeys.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && Engine.s_Mouse;
         public static bool GetMouseButtonDown(int button) => button == 0 && Engine.s_Mouse && !Engine.s_PrevMouse;
         public static bool GetMouseButtonUp(int button) => button == 0 && !Engine.s_Mouse && Engine.s_PrevMouse;
         public static Vector3 mousePosition => Engine.s_MousePosition;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { IPhonePlayer, Android }
 
     public enum SystemLanguage
     {
@@ -76,13 +73,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
-            Engine.QuitRequested = true;
-        }
-
-        public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
     }
 
     public static class Screen
@@ -94,7 +84,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.Logs.Add(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Engine.Logs.Add("warning: " + message);
         public static void LogError(object message) => Engine.Logs.Add("error: " + message);
     }
 
@@ -132,13 +121,10 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, (long)value);
-        public static void SetFloat(string key, float value) => Set(key, (double)value);
         public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is long l ? (int)l : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out object v) && v is double d ? (float)d : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
