@@ -189,10 +189,11 @@ public class ModeTests
     public void SdkMessagesDoWhatTheirHandlersSay()
     {
         string[] s = Shows(GameRun.Run(Stage1 + "voice 0.05\nwait 4.5\nsend SDKCallBack AwardVideoSuccessCallBack reward\nwait 0.2\nshow\n"
-            + "send SDKCallBack IosPushAdCloseCallBack\nsend SDKCallBack StartReloadBanner banner\nwait 3.5\nshow\nsend SDKCallBack BigADHideCallBack\nclick UGUI_Clear/continue\nwait 1\nshow"));
+            + "send SDKCallBack IosPushAdCloseCallBack\nsend SDKCallBack IosPushAdCloseCallBack telbeTor\nsend SDKCallBack StartReloadBanner banner\nwait 3.5\nshow\nsend SDKCallBack BigADHideCallBack\nclick UGUI_Clear/continue\nwait 1\nshow"));
         Assert.Contains("UGUI_Relive(Clone)/board/title", s[0]);
         Assert.Contains("hero: hidden", s[0]);
         Assert.Contains("log: -------------callback-------------", s[1]);
+        Assert.Contains("log: telbeTor_Close", s[1]);
         Assert.Equal("失败", Text(s[1], "UGUI_Clear(Clone)/Title"));
         Assert.Contains("hero: shown", s[2]);
         Assert.Contains("stage 1: ", s[2]);
