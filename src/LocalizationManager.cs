@@ -12,17 +12,14 @@ public class LocalizationManager : BaseManager<LocalizationManager>
         EN,
     }
 
-    private Language m_Language = Language.EN;
-
     public void SetLanguage(Language language)
     {
-        m_Language = language;
         Localization.SetLanguage(language == Language.CN ? Localization.LANGUAGE_SIMPLIFIED_CHINESE : Localization.LANGUAGE_ENGLISH);
     }
 
     public bool CheckIsCN()
     {
-        return m_Language == Language.CN;
+        return Localization.GetLanguage() == Localization.LANGUAGE_SIMPLIFIED_CHINESE;
     }
 
     public string GetText(int key)

@@ -5,9 +5,6 @@ public class UGUI_Shop : UIBase
 {
     public int mOpenFrom;       //打开来源 1为主界面 2为选关界面
 
-    public UGUI_Shop()
-    {
-    }
     public override void Init()
     {
         gameanalyticsName = "Shop";

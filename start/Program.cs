@@ -29,7 +29,7 @@ public static class Program
         }
         Engine.Frame();
         string line;
-        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        while ((line = Console.ReadLine()) != null)
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
@@ -125,11 +125,11 @@ public static class Program
     // Where several objects match, the one drawn on top wins.
     static GameObject Find(string path)
     {
-        string[] parts = path.TrimStart('/').Split('/');
+        string[] parts = path.Split('/');
         bool Match(GameObject g, string name) => g.name == name || g.name == name + "(Clone)";
         foreach (GameObject go in Enumerable.Reverse(Drawn()))
         {
-            if (!Match(go, parts[0]) || (path.StartsWith("/") && go.transform.parent != null)) continue;
+            if (!Match(go, parts[0])) continue;
             GameObject cur = go;
             for (int i = 1; i < parts.Length && cur != null; i++)
                 cur = cur.transform.Cast<Transform>().Select(t => t.gameObject).LastOrDefault(c => c.activeSelf && Match(c, parts[i]));

@@ -8,7 +8,7 @@ using UnityEngine;
 public static class TestScenes
 {
     // What `show` prints for the scene: positions and values its script changes.
-    static List<System.Func<string>> m_ShowLines = new List<System.Func<string>>();
+    static System.Func<string> m_ShowLine;
 
     // Builds the named test scene; false when there is none of that name.
     public static bool Build(string name)
@@ -24,7 +24,7 @@ public static class TestScenes
                     ColliderTest ct = NewObject(objs, "ColliderTest", Vector3.zero).AddComponent<ColliderTest>();
                     ct.pic1 = pic1;
                     ct.pic2 = pic2;
-                    m_ShowLines.Add(() => "pic1 " + Fmt(pic1.transform.position) + " pic2 " + Fmt(pic2.transform.position));
+                    m_ShowLine = () => "pic1 " + Fmt(pic1.transform.position) + " pic2 " + Fmt(pic2.transform.position);
                     break;
                 }
             case "threeDTest":
@@ -37,8 +37,8 @@ public static class TestScenes
                     t.cube = cube;
                     t.camera = cam;
                     t.dis = 10;
-                    m_ShowLines.Add(() => "cube " + Fmt(cube.transform.position) + " yaw " + Fmt(cube.transform.eulerAngles.y)
-                        + " camera " + Fmt(cam.transform.position));
+                    m_ShowLine = () => "cube " + Fmt(cube.transform.position) + " yaw " + Fmt(cube.transform.eulerAngles.y)
+                        + " camera " + Fmt(cam.transform.position);
                     break;
                 }
             case "SoundTest":
@@ -55,13 +55,13 @@ public static class TestScenes
                     SkeletonAnimation sk = hero.AddComponent<SkeletonAnimation>();
                     sk.skeletonDataAsset = Resources.Load<SkeletonDataAsset>("Spine/Hero/1/Character1_SkeletonData");
                     NewObject(objs, "Test", Vector3.zero).AddComponent<Test>().obj = hero;
-                    m_ShowLines.Add(() => "animation " + sk.state.GetCurrent(0));
+                    m_ShowLine = () => "animation " + sk.state.GetCurrent(0);
                     break;
                 }
             case "UGUI_Test":
                 {
                     NewObject(objs, "UGUI_Test", Vector3.zero).AddComponent<UGUI_Test>().IsDeleteData = true;
-                    m_ShowLines.Add(() => "saved data " + PlayerPrefs.HasKey("playerData"));
+                    m_ShowLine = () => "saved data " + PlayerPrefs.HasKey("playerData");
                     break;
                 }
             case "SelfAdapting":
@@ -75,7 +75,7 @@ public static class TestScenes
                     sa.StandWidthPixel = 640;
                     sa.StandHeightPixel = 960;
                     sa.RenderCamera = c;
-                    m_ShowLines.Add(() => "camera size " + Fmt(c.orthographicSize));
+                    m_ShowLine = () => "camera size " + Fmt(c.orthographicSize);
                     break;
                 }
             default:
@@ -90,10 +90,8 @@ public static class TestScenes
 
     public static void Show(TextWriter output)
     {
-        for (int i = 0; i < m_ShowLines.Count; i++)
-        {
-            output.WriteLine(m_ShowLines[i]());
-        }
+        if (m_ShowLine != null)
+            output.WriteLine(m_ShowLine());
     }
 
     // Objects start inactive so their fields are set before Awake.

@@ -43,6 +43,8 @@ public class CoreTests
         Assert.Equal("Run", sk.state.GetCurrent(0).Animation.Name);
     }
 
+    static string TipText() => GameObject.Find("Canvas/UGUI_Tips(Clone)/text").GetComponent<Text>().text;
+
     [Fact]
     public void TipGoesAfterItsSecondsAndTheNextWaitsItsTurn()
     {
@@ -51,9 +53,9 @@ public class CoreTests
         tips.Add("first", 1f);
         tips.Add("second", 0.5f);
         tips.Update(0.9f);
-        Assert.Equal("first", GameObject.Find("Canvas/UGUI_Tips(Clone)/text").GetComponent<Text>().text);
+        Assert.Equal("first", TipText());
         tips.Update(0.2f);
-        Assert.Equal("second", GameObject.Find("Canvas/UGUI_Tips(Clone)/text").GetComponent<Text>().text);
+        Assert.Equal("second", TipText());
         tips.Update(0.5f);
         Assert.Null(GameObject.Find("Canvas/UGUI_Tips(Clone)"));
     }
@@ -66,7 +68,7 @@ public class CoreTests
         tips.Add("first", 1f);
         tips.Add("second", 1f);
         tips.Add("now", 0.3f, true);
-        Assert.Equal("now", GameObject.Find("Canvas/UGUI_Tips(Clone)/text").GetComponent<Text>().text);
+        Assert.Equal("now", TipText());
         tips.Update(0.3f);
         Assert.Null(GameObject.Find("Canvas/UGUI_Tips(Clone)"));
     }

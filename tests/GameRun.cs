@@ -1,8 +1,12 @@
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 
 // Runs the start as a user would: typed commands in, the printed screen out.
 public static class GameRun
 {
+    // Closes the help screen a first run opens, leaving the main menu unlocked.
+    public const string CloseHelp = "wait 0.5\nclick UGUI_Help/board/back\nwait 0.5\n";
+
     public static string NewDataDir()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -33,4 +37,11 @@ public static class GameRun
         if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException(output.Result); }
         return output.Result + err.Result;
     }
+
+    // One part per `show`, each ending with its cherries line.
+    public static string[] Shows(string script, string dataDir = null, Dictionary<string, string> env = null) =>
+        Regex.Split(Run(script, dataDir, null, env), @"(?<=cherries: \d+)\n");
+
+    // The text a `show` prints for the object at PATH.
+    public static string Text(string show, string path) => Regex.Match(show, Regex.Escape(path) + ": \"([^\"]*)\"").Groups[1].Value;
 }

@@ -1,20 +1,15 @@
-using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Job 12: the hero shop UGUI_Shop, from the menu and from level choice, through the start.
 public class HeroShopTests
 {
-    const string CloseHelp = "wait 0.5\nclick UGUI_Help/board/back\nwait 0.5\n";
     const string Grid = "UGUI_Shop(Clone)/board/grid/";
-
-    // One part per `show`, each ending with its cherries line.
-    static string[] Shows(string script, string dir = null) =>
-        Regex.Split(GameRun.Run(script, dir), @"(?<=cherries: \d+)\n");
 
     [Fact]
     public void CherryHeroRefusedThenBoughtUsedAndKeptAfterRestart()
     {
-        string dir = GameRun.NewDataDir();
+        string dir = NewDataDir();
         string[] s = Shows(CloseHelp + "click UGUI_NewMain/shop\nwait 0.3\nclick UGUI_Shop/board/grid/hero4\nshow\n"
             + "click UGUI_Shop/board/close\nwait 0.3\nclick UGUI_NewMain/addCherry\nclick UGUI_NewMain/shop\nwait 0.3\n"
             + "click UGUI_Shop/board/grid/hero4\nshow\nclick UGUI_Shop/board/close\nwait 0.3\nshow", dir);

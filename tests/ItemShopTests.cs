@@ -14,9 +14,8 @@ public class ItemShopTests
     const string Fling = "mouse down 1000 960\nmouse drag 100 960\nmouse up 100 960\nwait 3\n";
     const string Price = "send Shop getProductPriceCallBack item.crown:USD:$0.99:1\n";
 
-    // One part per `show`, each ending with its cherries line.
-    static string[] Shows(string script, string dir = null) =>
-        Regex.Split(GameRun.Run(script, dir, null, new() { ["LC_ALL"] = "en_US.UTF-8" }), @"(?<=cherries: \d+)\n");
+    // The item texts are checked in English.
+    static string[] Shows(string script, string dir = null) => GameRun.Shows(script, dir, new() { ["LC_ALL"] = "en_US.UTF-8" });
 
     [Fact]
     public void SwipeMovesCarouselToNextItemWithItsTextsAndBackCloses()
@@ -45,27 +44,23 @@ public class ItemShopTests
         Assert.Contains(P + "Title: \"Random\"", s[2]);
     }
 
-    [Fact]
-    public void MoneyItemPurchaseIsRefusedAndItStaysLocked()
+    [Theory]
+    [InlineData("item.crown:USD:$0.99:1", "$0.99")]
+    [InlineData("item.crown:HKD:HK$8.00:1", "HK $8.00")]
+    public void MoneyItemShowsTheCallbacksPriceRefusesPurchaseAndStaysLocked(string answer, string price)
     {
         string dir = GameRun.NewDataDir();
-        string[] s = Shows(Price + Open + Fling + Prev + "show\nclick PurchasePanel/ConfirmBtn\nwait 1\nshow", dir);
+        string[] s = Shows("send Shop getProductPriceCallBack " + answer + "\n" + Open + Fling + Prev
+            + "show\nclick PurchasePanel/ConfirmBtn\nwait 1\nshow", dir);
         foreach (string shown in s.Take(2))
         {
             Assert.Contains(P + "Title: \"Crown\"", shown);
             Assert.Contains(P + "Description: \"Buy it to unlock.\"", shown);
             Assert.Contains(P + "ConfirmBtn [image btn_buy_money]", shown);
-            Assert.Contains(P + "ConfirmBtn/Text: \"$0.99\"", shown);
+            Assert.Contains(P + "ConfirmBtn/Text: \"" + price + "\"", shown);
             Assert.Contains(P + "ItemCount: \"1 / 5\"", shown);
         }
         Assert.Contains(P + "ItemCount: \"1 / 5\"", Shows(Open + "show", dir)[0]);
-    }
-
-    [Fact]
-    public void PriceCallbackSetsTheMoneyItemsPrice()
-    {
-        string[] s = Shows("send Shop getProductPriceCallBack item.crown:HKD:HK$8.00:1\n" + Open + Fling + Prev + "show");
-        Assert.Contains(P + "ConfirmBtn/Text: \"HK $8.00\"", s[0]);
     }
 
     [Theory]

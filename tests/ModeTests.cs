@@ -1,29 +1,24 @@
 using System.Globalization;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Jobs 6-11, 13 and 15: the four modes, pause, sensitivity, the old menu and the SDK's messages, through the start.
 public class ModeTests
 {
-    const string Menu = "wait 0.5\nclick UGUI_Help/board/back\nwait 0.5\n";
-    const string Stage1 = Menu + "click UGUI_NewMain/btnBoard/stage\nwait 1\nclick UGUI_LevelChoose/centerDown/mask/sv/grid/item1\nwait 1\n";
-    const string Endless = Menu + "click UGUI_NewMain/btnBoard/endless\nwait 1\n";
-    const string Marathon = Menu + "click UGUI_NewMain/btnBoard/stage\nwait 1\nkey S\nwait 1\n";
+    const string Stage1 = CloseHelp + "click UGUI_NewMain/btnBoard/stage\nwait 1\nclick UGUI_LevelChoose/centerDown/mask/sv/grid/item1\nwait 1\n";
+    const string Endless = CloseHelp + "click UGUI_NewMain/btnBoard/endless\nwait 1\n";
+    const string Marathon = CloseHelp + "click UGUI_NewMain/btnBoard/stage\nwait 1\nkey S\nwait 1\n";
     // The old menu is reached from the marathon's result screen.
     const string OldMenu = Marathon + "voice 0.1\nwait 0.5\nvoice 0\nwait 1\nclick UGUI_ClearEndless/home\nwait 1\n";
 
-    // One block per `show`: it ends with the cherry line.
-    static string[] Shows(string output) => Regex.Split(output, @"(?<=cherries: \d+\n)");
-
     static float X(string show) => float.Parse(Regex.Match(show, @"hero: \w+ x=(-?[\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
-
-    static string Text(string show, string path) => Regex.Match(show, Regex.Escape(path) + ": \"([^\"]*)\"").Groups[1].Value;
 
     [Fact]
     public void StageQuietStandsSoftRunsLoudJumpsTheGapAndWinsOpeningTheNextStage()
     {
-        string dir = GameRun.NewDataDir();
-        string[] s = Shows(GameRun.Run(Stage1 + "voice 0\nwait 1\nshow\nvoice 0.05\nwait 1.5\nshow\nvoice 1\nwait 6\nshow\nclick UGUI_Clear/continue\nwait 1\nshow", dir));
+        string dir = NewDataDir();
+        string[] s = Shows(Stage1 + "voice 0\nwait 1\nshow\nvoice 0.05\nwait 1.5\nshow\nvoice 1\nwait 6\nshow\nclick UGUI_Clear/continue\nwait 1\nshow", dir);
         Assert.Contains("x=0.00 y=0.80 state=Idle", s[0]);
         Assert.Contains("state=Move animation=Run", s[1]);
         Assert.Equal("21%", Text(s[1], "UGUI_GameRun(Clone)/rate"));
@@ -32,7 +27,7 @@ public class ModeTests
         Assert.Contains("sound: win", s[2]);
         Assert.DoesNotContain("item2/lock", s[3]);
         Assert.Contains("item3/lock", s[3]);
-        string again = GameRun.Run(Menu + "click UGUI_NewMain/btnBoard/stage\nwait 1\nshow", dir);
+        string again = Run(CloseHelp + "click UGUI_NewMain/btnBoard/stage\nwait 1\nshow", dir);
         Assert.DoesNotContain("item2/lock", again);
         Assert.Equal("100%", Text(again, "item1/rate/des"));
     }
@@ -40,7 +35,7 @@ public class ModeTests
     [Fact]
     public void StageFallOffersReliveOnceThenLosesWithRateAndRetries()
     {
-        string[] s = Shows(GameRun.Run(Stage1 + "voice 0.05\nwait 4.5\nshow\nclick UGUI_Relive/board/yes\nwait 0.2\nshow\nwait 1\nshow\nkey D\nwait 0.5\nshow\nwait 5\nshow\nclick UGUI_Clear/continue\nwait 1\nshow"));
+        string[] s = Shows(Stage1 + "voice 0.05\nwait 4.5\nshow\nclick UGUI_Relive/board/yes\nwait 0.2\nshow\nwait 1\nshow\nkey D\nwait 0.5\nshow\nwait 5\nshow\nclick UGUI_Clear/continue\nwait 1\nshow");
         Assert.Contains("UGUI_Relive(Clone)/board/title", s[0]);
         Assert.DoesNotContain("board/no", s[0]);
         Assert.DoesNotContain("UGUI_Clear", s[0]);
@@ -70,7 +65,7 @@ public class ModeTests
     [Fact]
     public void FanOnStageFourKillsAndReliveRunsOutIntoALoss()
     {
-        string[] s = Shows(GameRun.Run(StageN(4) + "voice 0.05\nwait 2.5\nshow\nwait 3.5\nshow"));
+        string[] s = Shows(StageN(4) + "voice 0.05\nwait 2.5\nshow\nwait 3.5\nshow");
         Assert.Contains("stage 4: ", s[0]);
         Assert.Contains("state=Dead", s[0]);
         Assert.Contains("UGUI_Relive(Clone)/board/title", s[0]);
@@ -80,8 +75,8 @@ public class ModeTests
     [Fact]
     public void MovingGroundOnStageSixCarriesTheStandingHeroUntilItJumpsOff()
     {
-        string[] s = Shows(GameRun.Run(StageN(6) + "voice 0.05\nwait 1.2\nvoice 0.12\nwait 0.1\nvoice 0.05\nwait 1.5\nvoice 0\nwait 0.6\nshow\nwait 0.5\nshow\n"
-            + "voice 0.12\nwait 0.1\nvoice 0.05\nwait 2\nshow"));
+        string[] s = Shows(StageN(6) + "voice 0.05\nwait 1.2\nvoice 0.12\nwait 0.1\nvoice 0.05\nwait 1.5\nvoice 0\nwait 0.6\nshow\nwait 0.5\nshow\n"
+            + "voice 0.12\nwait 0.1\nvoice 0.05\nwait 2\nshow");
         Assert.Contains("stage 6: ", s[0]);
         Assert.Contains("y=0.80 state=Idle", s[0]);
         Assert.Contains("state=Idle", s[1]);
@@ -93,8 +88,8 @@ public class ModeTests
     [Fact]
     public void EndlessRunsOnNewGroundCountsCherriesMarksTheRecordAndKeepsTheBest()
     {
-        string dir = GameRun.NewDataDir();
-        string[] s = Shows(GameRun.Run(Endless + "voice 0.05\nwait 3.5\nshow\nwait 4\nshow\nkey D\nwait 6.5\nshow", dir));
+        string dir = NewDataDir();
+        string[] s = Shows(Endless + "voice 0.05\nwait 3.5\nshow\nwait 4\nshow\nkey D\nwait 6.5\nshow", dir);
         Assert.Contains("state=Move", s[0]);
         Assert.True(X(s[0]) > 10f);
         Assert.Equal("12", Text(s[0], "UGUI_GameRun(Clone)/Score"));
@@ -105,7 +100,7 @@ public class ModeTests
         Assert.Equal("0", Text(s[2], "count/bestScore"));
         Assert.Contains("UGUI_NewClear(Clone)/count/new", s[2]);
 
-        string[] again = Shows(GameRun.Run(Endless + "voice 0.05\nwait 12\nshow", dir));
+        string[] again = Shows(Endless + "voice 0.05\nwait 12\nshow", dir);
         int score = int.Parse(Text(again[0], "count/curScore"));
         Assert.Equal(best.ToString(), Text(again[0], "count/bestScore"));
         Assert.Equal(score > best, again[0].Contains("count/new"));
@@ -114,7 +109,7 @@ public class ModeTests
     [Fact]
     public void HurdleFromTheOldMenuRunsByItselfEndsOnAHurdleAndJumpsOnVoiceBackToRunning()
     {
-        string[] s = Shows(GameRun.Run(OldMenu + "click UGUI_Main/centerDown/mask/sv/grid/item3\nwait 1\nshow\nwait 1.5\nshow\nclick UGUI_ClearEndless/continue\nvoice 1\nwait 2\nshow\nvoice 0\nwait 1.2\nshow"));
+        string[] s = Shows(OldMenu + "click UGUI_Main/centerDown/mask/sv/grid/item3\nwait 1\nshow\nwait 1.5\nshow\nclick UGUI_ClearEndless/continue\nvoice 1\nwait 2\nshow\nvoice 0\nwait 1.2\nshow");
         Assert.Contains("state=HurdleMove", s[0]);
         Assert.True(X(s[0]) > 1f);
         Assert.Contains("state=Fail", s[1]);
@@ -128,7 +123,7 @@ public class ModeTests
     [Fact]
     public void MarathonStartsOnSoundGoesFasterWhenLouderAndEndsInSilence()
     {
-        string[] s = Shows(GameRun.Run(Marathon + "voice 0\nwait 1\nshow\nvoice 0.1\nwait 1\nshow\nvoice 1\nwait 1\nshow\nvoice 0\nwait 1\nshow"));
+        string[] s = Shows(Marathon + "voice 0\nwait 1\nshow\nvoice 0.1\nwait 1\nshow\nvoice 1\nwait 1\nshow\nvoice 0\nwait 1\nshow");
         Assert.Contains("x=0.00 y=0.80 state=Idle", s[0]);
         Assert.Contains("marathon/speedSlider = 0.00", s[0]);
         Assert.Contains("state=MaraRun", s[1]);
@@ -143,8 +138,8 @@ public class ModeTests
     [Fact]
     public void PauseByButtonOrFocusFreezesThenContinuesRetriesAndGoesHome()
     {
-        string[] s = Shows(GameRun.Run(Stage1 + "voice 0.05\nwait 1\nclick UGUI_GameRun/Pause/click\nshow\nwait 1\nshow\nclick UGUI_Pause/continue\nwait 0.5\nshow\n"
-            + "focus false\nwait 0.5\nshow\nclick UGUI_Pause/retry\nwait 1\nshow\nclick UGUI_GameRun/Pause/click\nwait 0.5\nclick UGUI_Pause/home\nwait 1\nshow"));
+        string[] s = Shows(Stage1 + "voice 0.05\nwait 1\nclick UGUI_GameRun/Pause/click\nshow\nwait 1\nshow\nclick UGUI_Pause/continue\nwait 0.5\nshow\n"
+            + "focus false\nwait 0.5\nshow\nclick UGUI_Pause/retry\nwait 1\nshow\nclick UGUI_GameRun/Pause/click\nwait 0.5\nclick UGUI_Pause/home\nwait 1\nshow");
         Assert.Contains("UGUI_Pause(Clone)/continue", s[1]);
         Assert.Equal(X(s[0]), X(s[1]));
         Assert.DoesNotContain("UGUI_Pause", s[2]);
@@ -158,7 +153,7 @@ public class ModeTests
     [Fact]
     public void SensitivitySliderMakesTheSameVoiceRunStandOrJump()
     {
-        string[] s = Shows(GameRun.Run(Stage1 + "voice 0.05\nwait 0.5\nshow\nslide UGUI_GameRun/Slider 0\nwait 0.5\nshow\nslide UGUI_GameRun/Slider 1\nwait 0.2\nshow"));
+        string[] s = Shows(Stage1 + "voice 0.05\nwait 0.5\nshow\nslide UGUI_GameRun/Slider 0\nwait 0.5\nshow\nslide UGUI_GameRun/Slider 1\nwait 0.2\nshow");
         Assert.Contains("state=Move", s[0]);
         Assert.Contains("state=Idle", s[1]);
         Assert.Contains("state=Air", s[2]);
@@ -167,8 +162,8 @@ public class ModeTests
     [Fact]
     public void OldMenuRefusesNoAdsUnpaidOpensGameCenterAndHelpGivesItBack()
     {
-        string[] s = Shows(GameRun.Run(OldMenu + "show\nclick UGUI_Main/top/noads\nclick UGUI_Main/bottomRight/share\nclick UGUI_Main/bottomLeft/noads\nwait 0.5\nshow\n"
-            + "click UGUI_Main/top/help\nwait 0.5\nclick UGUI_Help/board/back\nwait 0.5\nclick UGUI_Main/centerDown/mask/sv/grid/item4\nwait 1\nshow"));
+        string[] s = Shows(OldMenu + "show\nclick UGUI_Main/top/noads\nclick UGUI_Main/bottomRight/share\nclick UGUI_Main/bottomLeft/noads\nwait 0.5\nshow\n"
+            + "click UGUI_Main/top/help\nwait 0.5\nclick UGUI_Help/board/back\nwait 0.5\nclick UGUI_Main/centerDown/mask/sv/grid/item4\nwait 1\nshow");
         Assert.Contains("UGUI_Main(Clone)/centerDown/mask/sv/grid/item4", s[0]);
         Assert.DoesNotContain("UGUI_Main(Clone)/test", s[0]);
         Assert.Contains("UGUI_Main(Clone)/top/noads", s[1]);
@@ -181,15 +176,14 @@ public class ModeTests
     [InlineData("item2", "UGUI_GameRun(Clone)/Score")]
     public void OldMenuTilesOpenLevelChoiceAndEndless(string tile, string shown)
     {
-        string output = GameRun.Run(OldMenu + "click UGUI_Main/centerDown/mask/sv/grid/" + tile + "\nwait 2\nshow");
-        Assert.Contains(shown, Shows(output)[0]);
+        Assert.Contains(shown, Shows(OldMenu + "click UGUI_Main/centerDown/mask/sv/grid/" + tile + "\nwait 2\nshow")[0]);
     }
 
     [Fact]
     public void SdkMessagesDoWhatTheirHandlersSay()
     {
-        string[] s = Shows(GameRun.Run(Stage1 + "voice 0.05\nwait 4.5\nsend SDKCallBack AwardVideoSuccessCallBack reward\nwait 0.2\nshow\n"
-            + "send SDKCallBack IosPushAdCloseCallBack\nsend SDKCallBack IosPushAdCloseCallBack telbeTor\nsend SDKCallBack StartReloadBanner banner\nwait 3.5\nshow\nsend SDKCallBack BigADHideCallBack\nclick UGUI_Clear/continue\nwait 1\nshow"));
+        string[] s = Shows(Stage1 + "voice 0.05\nwait 4.5\nsend SDKCallBack AwardVideoSuccessCallBack reward\nwait 0.2\nshow\n"
+            + "send SDKCallBack IosPushAdCloseCallBack\nsend SDKCallBack IosPushAdCloseCallBack telbeTor\nsend SDKCallBack StartReloadBanner banner\nwait 3.5\nshow\nsend SDKCallBack BigADHideCallBack\nclick UGUI_Clear/continue\nwait 1\nshow");
         Assert.Contains("UGUI_Relive(Clone)/board/title", s[0]);
         Assert.Contains("hero: hidden", s[0]);
         Assert.Contains("log: -------------callback-------------", s[1]);

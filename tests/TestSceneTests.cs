@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 // The first commit's test scenes, run through the start.
@@ -46,17 +45,12 @@ public class TestSceneTests
         // A 640 x 960 design on the 1080 x 1920 screen: 5 * (640 / 960) / (1080 / 1920).
         Assert.Contains("camera size 5.93", GameRun.Run("show", scene: "SelfAdapting"));
     }
-}
 
-[Collection("Engine")]
-public class UGUITestSceneTests
-{
     [Fact]
     public void UGUI_Test_ClearsTheSavedDataAtStart()
     {
         string dir = GameRun.NewDataDir();
-        Engine.DataPath = dir;
-        PlayerPrefs.SetString("playerData", "{}");
+        File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"playerData\":\"{}\"}");
         Assert.Contains("saved data False", GameRun.Run("show", dir, "UGUI_Test"));
     }
 }

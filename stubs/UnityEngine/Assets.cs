@@ -32,21 +32,18 @@ namespace UnityEngine
             string[] files = s_Files[path.ToLowerInvariant()].OrderBy(f => f).ToArray();
             string prefab = files.FirstOrDefault(f => f.EndsWith(".prefab"));
             string text = files.FirstOrDefault(f => TextExt.Contains(Path.GetExtension(f)));
-            string other = files.FirstOrDefault(f => f != prefab && f != text);
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || (type == typeof(Object) && prefab != null))
+            string file = files.FirstOrDefault(f => f != prefab && f != text);
+            // Untyped loads are of prefabs.
+            if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type))
             {
                 if (prefab == null) return null;
                 GameObject go = (GameObject)Cached(prefab, typeof(GameObject), () => PrefabReader.Read(prefab));
-                return type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
+                return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : go;
             }
-            if (type == typeof(TextAsset) || (type == typeof(Object) && text != null))
+            if (type == typeof(TextAsset))
                 return text == null ? null : Cached(text, typeof(TextAsset), () => new TextAsset(File.ReadAllText(text)));
-            string file = other ?? text;
             if (file == null) return null;
-            if (type == typeof(Object))
-                type = Path.GetExtension(file) switch { ".png" or ".jpg" => typeof(Texture2D), ".wav" or ".mp3" or ".ogg" => typeof(AudioClip), ".mat" => typeof(Material), _ => typeof(Object) };
-            if (type == typeof(Texture)) type = typeof(Texture2D);
-            Type t = type;
+            Type t = type == typeof(Texture) ? typeof(Texture2D) : type;
             return Cached(file, t, () => (Object)Activator.CreateInstance(t, true));
         }
 
@@ -149,7 +146,6 @@ namespace UnityEngine
             if (target is GameObject go)
             {
                 if (key == "active") go.m_ActiveSelf = bool.Parse(value);
-                else if (key == "tag") go.tag = value;
                 else throw new FormatException("GameObject has no " + key);
                 return;
             }
@@ -170,14 +166,11 @@ namespace UnityEngine
         internal static object Convert(string s, Type t, GameObject root)
         {
             if (t == typeof(string)) return s;
-            if (s == "null" && !t.IsValueType) return null;
             if (t.IsEnum) return Enum.Parse(t, s, true);
             if (t.IsPrimitive) return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
             if (t == typeof(Vector2)) { float[] f = Floats(s); return new Vector2(f[0], f[1]); }
             if (t == typeof(Vector3)) { float[] f = Floats(s); return new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0); }
-            if (t == typeof(Quaternion)) { float[] f = Floats(s); return Quaternion.Euler(f[0], f[1], f[2]); }
             if (t == typeof(Color)) { float[] f = Floats(s); return new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1); }
-            if (t == typeof(Rect)) { float[] f = Floats(s); return new Rect(f[0], f[1], f[2], f[3]); }
             string[] items = s.Length == 0 ? new string[0] : s.Split(';');
             if (t.IsArray)
             {

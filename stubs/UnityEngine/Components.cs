@@ -51,7 +51,7 @@ namespace UnityEngine
     }
 
     // Each state's clip lasts ClipLength seconds: normalizedTime grows by 1 per clip length times speed.
-    public class Animator : Behaviour, ITick
+    public class Animator : Behaviour
     {
         internal const float ClipLength = 0.5f;
         string m_State = "";
@@ -72,7 +72,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { normalizedTime = m_Time };
 
-        void ITick.Tick(float dt) => m_Time += dt * speed / ClipLength;
+        internal void Tick(float dt) => m_Time += dt * speed / ClipLength;
     }
 
     // What plays is recorded by clip name for the start's screen print.

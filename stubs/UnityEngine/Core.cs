@@ -51,17 +51,13 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             m_Scene = !Engine.s_LoadingAsset;
-            bool rect = components.Contains(typeof(RectTransform));
-            m_Transform = rect ? new RectTransform() : new Transform();
-            m_Transform.m_GameObject = this;
+            m_Transform = new Transform { m_GameObject = this };
             m_Components.Add(m_Transform);
             if (m_Scene) Engine.s_Objects.Add(this);
-            foreach (Type t in components)
-                if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
         }
 
         public Transform transform => m_Transform;
@@ -158,14 +154,13 @@ namespace UnityEngine
             return received;
         }
 
-        // Active objects only; a name with '/' is a path from any object of the first name (from a root with a leading '/').
+        // Active objects only; a name with '/' is a path from any object of the first name.
         public static GameObject Find(string name)
         {
-            bool rooted = name.StartsWith("/");
-            string[] parts = name.TrimStart('/').Split('/');
+            string[] parts = name.Split('/');
             foreach (GameObject go in Engine.s_Objects.ToArray())
             {
-                if (go.m_Destroyed || go.name != parts[0] || !go.activeInHierarchy || (rooted && go.transform.parent != null)) continue;
+                if (go.m_Destroyed || go.name != parts[0] || !go.activeInHierarchy) continue;
                 Transform t = go.transform;
                 for (int i = 1; i < parts.Length && t != null; i++)
                     t = t.m_Children.FirstOrDefault(c => c.m_GameObject.name == parts[i] && c.m_GameObject.m_ActiveSelf);
@@ -232,12 +227,7 @@ namespace UnityEngine
         {
             position += relativeTo == Space.World ? translation : rotation * translation;
         }
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
-            else rotation = q * rotation;
-        }
+        public void Rotate(Vector3 axis, float angle) => m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -312,18 +302,8 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool m_Enabled = true;
-        public bool enabled
-        {
-            get => m_Enabled;
-            set
-            {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
-                if (this is MonoBehaviour mb && mb.m_Awoken && gameObject.activeInHierarchy) Engine.Call(mb, value ? "OnEnable" : "OnDisable");
-            }
-        }
-        public bool isActiveAndEnabled => m_Enabled && m_GameObject.activeInHierarchy;
+        public bool enabled { get; set; } = true;
+        public bool isActiveAndEnabled => enabled && m_GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -347,7 +327,6 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal IEnumerator m_Root;
         internal string m_Method;
         internal MonoBehaviour m_Owner;

@@ -7,8 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    internal interface ITick { void Tick(float dt); }
-
     public static class Engine
     {
         public const float FrameTime = 1f / 60f;
@@ -19,13 +17,12 @@ namespace UnityEngine
         // Sounds played and lines logged since the start last took them.
         public static readonly List<string> Sounds = new List<string>();
         public static readonly List<string> Logs = new List<string>();
-        public static bool QuitRequested;
         // The scene's objects, roots and children, in the order they were made.
         public static GameObject[] Objects => s_Objects.ToArray();
 
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
-        internal static readonly List<ITick> s_Tickers = new List<ITick>();
+        internal static readonly List<Animator> s_Animators = new List<Animator>();
         internal static bool s_LoadingAsset;
         internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_PrevKeys = new HashSet<KeyCode>();
         internal static bool s_Mouse, s_PrevMouse;
@@ -53,7 +50,7 @@ namespace UnityEngine
                 if (!mb.m_Destroyed && mb.m_Awoken && mb.gameObject.activeInHierarchy) Call(mb, message, arg, arg == null ? 0 : 1);
         }
 
-        // One frame of 1/60 s: Start, FixedUpdate and physics steps, Update, Invoke, coroutines, animation, LateUpdate, end of frame, destruction.
+        // One frame of 1/60 s: Start, FixedUpdate and physics steps, Update, Invoke, coroutines, animation, end of frame, destruction.
         public static void Frame()
         {
             Time.s_FrameCount++;
@@ -73,9 +70,8 @@ namespace UnityEngine
             Pass("Update");
             RunInvokes();
             RunCoroutines(false);
-            foreach (ITick t in s_Tickers.ToArray())
-                if (t is Behaviour b && !b.m_Destroyed && b.isActiveAndEnabled) t.Tick(Time.s_DeltaTime);
-            Pass("LateUpdate");
+            foreach (Animator a in s_Animators.ToArray())
+                if (a.isActiveAndEnabled) a.Tick(Time.s_DeltaTime);
             RunCoroutines(true);
             while (s_Destroy.Count > 0)
             {
@@ -130,12 +126,9 @@ namespace UnityEngine
         {
             MethodInfo m = FindMethod(mb.GetType(), name, maxParams);
             if (m == null) return;
-            ParameterInfo[] ps = m.GetParameters();
-            if (ps.Length == 1 && arg is string s && ps[0].ParameterType != typeof(string) && ps[0].ParameterType != typeof(object))
-                arg = Convert.ChangeType(s, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
             try
             {
-                object r = m.Invoke(mb, ps.Length == 0 ? null : new[] { arg });
+                object r = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
                 if (r is IEnumerator e) StartCoroutine(mb, e, name);
             }
             catch (TargetInvocationException ex) { LogException(ex.InnerException); }
@@ -152,36 +145,26 @@ namespace UnityEngine
         {
             GameObject go = c.gameObject;
             if (!go.m_Scene) return;
-            if (c is ITick t) s_Tickers.Add(t);
+            if (c is Animator a) s_Animators.Add(a);
             if (!(c is MonoBehaviour mb)) return;
             s_Behaviours.Add(mb);
             if (!go.activeInHierarchy) return;
             mb.m_Awoken = true;
             Call(mb, "Awake");
-            if (mb.enabled && go.activeInHierarchy && !mb.m_Destroyed) Call(mb, "OnEnable");
         }
 
-        internal static void ActivationChanged(GameObject go, bool on) => Walk(go, on, true);
-
-        static void Walk(GameObject go, bool on, bool root)
+        // Becoming active wakes what has not had its Awake; becoming inactive stops the coroutines.
+        internal static void ActivationChanged(GameObject go, bool on, bool root = true)
         {
             if (!go.m_Scene || (!root && !go.m_ActiveSelf)) return;
             foreach (Component c in go.m_Components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || mb.m_Destroyed) continue;
-                if (on)
-                {
-                    if (!go.activeInHierarchy) return;
-                    if (!mb.m_Awoken) { mb.m_Awoken = true; Call(mb, "Awake"); }
-                    if (mb.enabled && go.activeInHierarchy) Call(mb, "OnEnable");
-                }
-                else
-                {
-                    if (mb.m_Awoken && mb.enabled) Call(mb, "OnDisable");
-                    mb.m_Coroutines.Clear();
-                }
+                if (!on) mb.m_Coroutines.Clear();
+                else if (!go.activeInHierarchy) return;
+                else if (!mb.m_Awoken) { mb.m_Awoken = true; Call(mb, "Awake"); }
             }
-            foreach (Transform t in go.transform.m_Children.ToArray()) Walk(t.gameObject, on, false);
+            foreach (Transform t in go.transform.m_Children.ToArray()) ActivationChanged(t.gameObject, on, false);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method)
@@ -192,7 +175,6 @@ namespace UnityEngine
                 return null;
             }
             Coroutine co = new Coroutine { m_Root = routine, m_Method = method, m_Owner = mb };
-            co.m_Stack.Push(routine);
             mb.m_Coroutines.Add(co);
             Step(co);
             return co;
@@ -200,18 +182,13 @@ namespace UnityEngine
 
         static void Step(Coroutine co)
         {
-            while (co.m_Owner.m_Coroutines.Contains(co))
+            bool more;
+            try { more = co.m_Root.MoveNext(); }
+            catch (Exception ex) { LogException(ex); more = false; }
+            if (!co.m_Owner.m_Coroutines.Contains(co)) return;
+            if (more)
             {
-                if (co.m_Stack.Count == 0) break;
-                IEnumerator top = co.m_Stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception ex) { LogException(ex); break; }
-                if (!co.m_Owner.m_Coroutines.Contains(co)) return;
-                if (!more) { co.m_Stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator inner) { co.m_Stack.Push(inner); continue; }
-                co.m_Wait = y;
+                co.m_Wait = co.m_Root.Current;
                 co.m_Frame = Time.s_FrameCount;
                 return;
             }
@@ -250,7 +227,7 @@ namespace UnityEngine
             }
             else if (obj is Component c && !(c is Transform))
             {
-                DestroyComponent(c, c.gameObject.activeInHierarchy);
+                DestroyComponent(c);
                 c.gameObject.m_Components.Remove(c);
             }
             else obj.m_Destroyed = true;
@@ -258,23 +235,20 @@ namespace UnityEngine
 
         static void DestroyTree(GameObject go)
         {
-            bool active = go.activeInHierarchy;
             foreach (Transform t in go.transform.m_Children.ToArray()) DestroyTree(t.gameObject);
-            foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c, active);
+            foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
             s_Objects.Remove(go);
             go.m_Destroyed = true;
         }
 
-        static void DestroyComponent(Component c, bool active)
+        static void DestroyComponent(Component c)
         {
             if (c is MonoBehaviour mb)
             {
-                if (mb.m_Awoken && mb.enabled && active) Call(mb, "OnDisable");
-                if (mb.m_Awoken) Call(mb, "OnDestroy");
                 mb.m_Coroutines.Clear();
                 s_Behaviours.Remove(mb);
             }
-            if (c is ITick t) s_Tickers.Remove(t);
+            if (c is Animator a) s_Animators.Remove(a);
             c.m_Destroyed = true;
         }
 
@@ -322,12 +296,13 @@ namespace UnityEngine
                 return;
             }
             if (src is Behaviour sb) ((Behaviour)dst).enabled = sb.enabled;
-            CopyFields(src, dst, map, typeof(Behaviour));
+            CopyFields(src, dst, map);
         }
 
-        static void CopyFields(object src, object dst, Dictionary<object, object> map, Type stop)
+        // The fields of the game's or the stand-in's own class, not the engine's bookkeeping (Object, Component, Behaviour, MonoBehaviour).
+        static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
-            for (Type t = src.GetType(); t != null && t != stop && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            for (Type t = src.GetType(); t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly && !f.FieldType.IsValueType && f.FieldType != typeof(string)) continue;
@@ -361,7 +336,7 @@ namespace UnityEngine
             if (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type))
             {
                 object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
-                CopyFields(v, n, map, null);
+                CopyFields(v, n, map);
                 return n;
             }
             keep = true;

@@ -114,10 +114,8 @@ namespace UnityEngine
             var old = s_Pairs;
             s_Pairs = contacts;
             foreach (var pair in contacts)
-            {
-                string msg = (pair.Value ? "OnTrigger" : "OnCollision") + (old.ContainsKey(pair.Key) ? "Stay2D" : "Enter2D");
-                Send(pair.Key.Item1, pair.Key.Item2, msg, pair.Value);
-            }
+                if (!old.ContainsKey(pair.Key))
+                    Send(pair.Key.Item1, pair.Key.Item2, pair.Value ? "OnTriggerEnter2D" : "OnCollisionEnter2D", pair.Value);
             foreach (var pair in old)
                 if (!contacts.ContainsKey(pair.Key) && pair.Key.Item1 && pair.Key.Item2)
                     Send(pair.Key.Item1, pair.Key.Item2, pair.Value ? "OnTriggerExit2D" : "OnCollisionExit2D", pair.Value);

@@ -113,7 +113,7 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        static void Save()
         {
             string json = Newtonsoft.Json.JsonConvert.SerializeObject(Values);
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(s_Path)));
