@@ -66,7 +66,9 @@ public static class MainScene
         gm.SetActive(true);
     }
 
-    // Game lines of `show`: hero, mode score or progress, cherries.
+    static string Number(float v) => v.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+
+    // Game lines of `show`: hero, main camera, mode score or progress, cherries.
     public static void Show(System.IO.TextWriter output)
     {
         Global global = Single<Global>.m_Instance;
@@ -75,9 +77,11 @@ public static class MainScene
             return;
         Vector3 pos = gameMain.HeroObj.transform.position;
         Spine.TrackEntry track = gameMain.mHeroSk.state.GetCurrent(0);
-        output.WriteLine("hero: " + (gameMain.HeroObj.activeInHierarchy ? "shown" : "hidden") + " x=" + pos.x.ToString("0.00") + " y=" + pos.y.ToString("0.00")
+        output.WriteLine("hero: " + (gameMain.HeroObj.activeInHierarchy ? "shown" : "hidden") + " x=" + Number(pos.x) + " y=" + Number(pos.y)
             + " state=" + gameMain.Hero.GetStateName() + " animation=" + (track != null ? track.Animation.Name : "none")
             + " skeleton=" + (gameMain.mHeroSk.skeletonDataAsset != null ? gameMain.mHeroSk.skeletonDataAsset.name : "none"));
+        Vector3 camera = Camera.main.transform.position;
+        output.WriteLine("camera: x=" + Number(camera.x) + " y=" + Number(camera.y));
         StageManager stage = Single<StageManager>.m_Instance;
         if (gameMain.gameState != GameMain.GameState.Main && stage.mCurMode != null)
         {
@@ -88,7 +92,7 @@ public static class MainScene
         }
         UGUI_LevelChoose choose = Single<UGUIManager>.m_Instance.GetUI<UGUI_LevelChoose>("UGUI_LevelChoose");
         if (choose != null && choose.resource.activeInHierarchy)
-            output.WriteLine("stage list scroll: " + choose.sr.verticalNormalizedPosition.ToString("0.00"));
+            output.WriteLine("stage list scroll: " + Number(choose.sr.verticalNormalizedPosition));
         output.WriteLine("cherries: " + global.mPlayerData.GetCherryNum());
     }
 }

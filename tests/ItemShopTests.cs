@@ -47,12 +47,16 @@ public class ItemShopTests
     [Theory]
     [InlineData("item.crown:USD:$0.99:1", "$0.99")]
     [InlineData("item.crown:HKD:HK$8.00:1", "HK $8.00")]
-    public void MoneyItemShowsTheCallbacksPriceRefusesPurchaseAndStaysLocked(string answer, string price)
+    public void MoneyItemShowsNoPriceUntilTheCallbacksRefusesPurchaseAndStaysLocked(string answer, string price)
     {
         string dir = GameRun.NewDataDir();
-        string[] s = Shows("send Shop getProductPriceCallBack " + answer + "\n" + Open + Fling + Prev
+        // Before the price comes the confirm button shows no price; the next visit shows the callback's.
+        string[] s = Shows(Open + Fling + Prev + "show\nsend Shop getProductPriceCallBack " + answer + "\n" + Next + Prev
             + "show\nclick PurchasePanel/ConfirmBtn\nwait 1\nshow", dir);
-        foreach (string shown in s.Take(2))
+        Assert.Contains(P + "Title: \"Crown\"", s[0]);
+        Assert.Contains(P + "ConfirmBtn [image btn_buy_money]", s[0]);
+        Assert.DoesNotContain("ConfirmBtn/Text", s[0]);
+        foreach (string shown in s.Skip(1).Take(2))
         {
             Assert.Contains(P + "Title: \"Crown\"", shown);
             Assert.Contains(P + "Description: \"Buy it to unlock.\"", shown);

@@ -18,9 +18,11 @@ public class ModeTests
     public void StageQuietStandsSoftRunsLoudJumpsTheGapAndWinsOpeningTheNextStage()
     {
         string dir = NewDataDir();
-        string[] s = Shows(Stage1 + "voice 0\nwait 1\nshow\nvoice 0.05\nwait 1.5\nshow\nvoice 1\nwait 6\nshow\nclick UGUI_Clear/continue\nwait 1\nshow", dir);
+        // Under a German locale the numbers still print with a point.
+        string[] s = Shows(Stage1 + "voice 0\nwait 1\nshow\nvoice 0.05\nwait 1.5\nshow\nvoice 1\nwait 6\nshow\nclick UGUI_Clear/continue\nwait 1\nshow", dir, new() { ["LC_ALL"] = "de_DE.UTF-8" });
         Assert.Contains("x=0.00 y=0.80 state=Idle", s[0]);
         Assert.Contains("state=Move animation=Run", s[1]);
+        Assert.Contains("camera: x=" + (X(s[1]) + 1.5f).ToString("0.00", CultureInfo.InvariantCulture), s[1]);
         Assert.Equal("21%", Text(s[1], "UGUI_GameRun(Clone)/rate"));
         Assert.Equal("胜利", Text(s[2], "UGUI_Clear(Clone)/Title"));
         Assert.Equal("100%", Text(s[2], "curRate/rate"));

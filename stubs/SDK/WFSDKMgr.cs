@@ -1,4 +1,4 @@
-// Stands in for the publisher's ad and online-settings SDK (WFSDKMgr, AppInit): not under store review, no more games, no ads; mode scores kept in PlayerPrefs; ad and exit-dialog calls logged.
+// Stands in for the publisher's ad and online-settings SDK (WFSDKMgr, AppInit): not under store review, has more games, no ads; mode scores kept in PlayerPrefs; ad and exit-dialog calls logged.
 using UnityEngine;
 
 public class WFSDKMgr
@@ -15,7 +15,7 @@ public class WFSDKMgr
     public void GetSDKOpenValue() => Debug.Log("WFSDKMgr.GetSDKOpenValue");
     public void GetIsHaveMoreGame() => Debug.Log("WFSDKMgr.GetIsHaveMoreGame");
     public bool isApply() => false;
-    public bool GetHaveMoreGameState() => false;
+    public bool GetHaveMoreGameState() => true;
     public bool GetIsHaveGG() => false;
     public void ShowNoRewardGG(int type, int place, int times) => Debug.Log("WFSDKMgr.ShowNoRewardGG(" + type + ", " + place + ", " + times + ")");
     public void ShowVideo(int type, int place, int times) => Debug.Log("WFSDKMgr.ShowVideo(" + type + ", " + place + ", " + times + ")");

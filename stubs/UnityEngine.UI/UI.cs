@@ -15,7 +15,8 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public string text = "";
+        string m_Text = "";
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
         public int fontSize = 14;
     }
 
