@@ -66,7 +66,8 @@ public static class MainScene
         gm.SetActive(true);
     }
 
-    static string Number(float v) => v.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+    // Numbers as the screen prints them: two decimals with a point, whatever the machine's locale.
+    public static string Number(float v) => v.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 
     // Game lines of `show`: hero, main camera, mode score or progress, cherries.
     public static void Show(System.IO.TextWriter output)

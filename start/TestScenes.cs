@@ -1,6 +1,5 @@
 // The first commit's test scenes, picked by the start's argument.
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using Spine.Unity;
 using UnityEngine;
@@ -37,7 +36,7 @@ public static class TestScenes
                     t.cube = cube;
                     t.camera = cam;
                     t.dis = 10;
-                    m_ShowLine = () => "cube " + Fmt(cube.transform.position) + " yaw " + Fmt(cube.transform.eulerAngles.y)
+                    m_ShowLine = () => "cube " + Fmt(cube.transform.position) + " yaw " + MainScene.Number(cube.transform.eulerAngles.y)
                         + " camera " + Fmt(cam.transform.position);
                     break;
                 }
@@ -75,7 +74,7 @@ public static class TestScenes
                     sa.StandWidthPixel = 640;
                     sa.StandHeightPixel = 960;
                     sa.RenderCamera = c;
-                    m_ShowLine = () => "camera size " + Fmt(c.orthographicSize);
+                    m_ShowLine = () => "camera size " + MainScene.Number(c.orthographicSize);
                     break;
                 }
             default:
@@ -112,13 +111,8 @@ public static class TestScenes
         return go;
     }
 
-    static string Fmt(float v)
-    {
-        return v.ToString("0.00", CultureInfo.InvariantCulture);
-    }
-
     static string Fmt(Vector3 v)
     {
-        return Fmt(v.x) + "," + Fmt(v.y) + "," + Fmt(v.z);
+        return MainScene.Number(v.x) + "," + MainScene.Number(v.y) + "," + MainScene.Number(v.z);
     }
 }
