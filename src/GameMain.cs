@@ -472,7 +472,7 @@ public class GameMain : MonoBehaviour
         }
 
 		float[] data = new float[256]; float a = 0; 
-		AudioInput.clip.GetData(data,Microphone.GetPosition(null) - 255);
+		AudioInput.clip.GetData(data,(Microphone.GetPosition(null) - 255 + AudioInput.clip.samples) % AudioInput.clip.samples);
 
 		int i = 0; 
 		while(i < 256)

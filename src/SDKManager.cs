@@ -382,8 +382,8 @@ public class SDKManager : BaseManager<SDKManager>
    
 
     /// <summary>
-    /// Each member's integer value indexes androidKey, so inserting or reordering members changes
-    /// which identifier is reported. Rate (24) is the last valid index of the 25 entries.
+    /// Each member's integer value indexes androidKey and iosKey, so inserting or reordering
+    /// members changes which identifier is reported. Rate (24) is the last valid index of the 25 entries.
     /// </summary>
     public enum AchievementId
     {
@@ -416,13 +416,13 @@ public class SDKManager : BaseManager<SDKManager>
 
     /// <summary>
     /// Looks up the identifier by the enum's integer value, so UsePrompt10Time (8) sends the ninth
-    /// androidKey entry. The defaults report full completion with the banner flag set to 1. A value
-    /// cast from outside 0..24 throws IndexOutOfRangeException, and a call before Init throws
-    /// because androidKey is still null.
+    /// entry of iosKey on iPhone and of androidKey elsewhere. The defaults report full completion
+    /// with the banner flag set to 1. A value cast from outside 0..24 throws
+    /// IndexOutOfRangeException, and a call before Init throws because the keys are still null.
     /// </summary>
     public void reportAchievement(AchievementId identifier, int percentComplete = 100,int showCompletionBanner = 1)
     {
-        TallaFen.Tools.IAP.IxlatorIAPSDK.reportAchievement(androidKey[(int)identifier], percentComplete, showCompletionBanner);
+        TallaFen.Tools.IAP.IxlatorIAPSDK.reportAchievement((Application.platform == RuntimePlatform.IPhonePlayer ? iosKey : androidKey)[(int)identifier], percentComplete, showCompletionBanner);
     }
 
     public void ShowBanner()

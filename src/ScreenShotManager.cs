@@ -2,7 +2,7 @@
  * Saves a PNG of a screen rectangle, or of a texture loaded from resources, to fixed file names
  * under Application.persistentDataPath, then runs an optional callback. Init must run first,
  * because it fills the two cached paths that both save methods write to. The screenshot waits a
- * frame inside a coroutine, while the poster save runs at once, and both share one callback field.
+ * frame inside a coroutine that keeps its own callback, while the poster save runs at once.
  */
 using System.Collections;
 using System;
@@ -32,10 +32,8 @@ public class ScreenShotManager : BaseManager<ScreenShotManager>
 
     public void ScreenShot(Rect rect, Action callback = null)
     {
-        // mCallBack holds only one pending callback, so a second call made before the coroutine
-        // finishes replaces this one.
-        mCallBack = callback;
-        CoroutineHelper.Instance.Begin(_ScreenShot(rect));
+        // Each shot keeps its own callback, so a later shot or poster save does not replace it.
+        CoroutineHelper.Instance.Begin(_ScreenShot(rect, callback));
     }
 
     public void LoadTextureSaveToPersistentDataPath(string pPath, Action callback = null)
@@ -54,7 +52,7 @@ public class ScreenShotManager : BaseManager<ScreenShotManager>
         ResourcesLoader.unLoadUnuseAsset();
     }
 
-    private IEnumerator _ScreenShot(Rect rect)
+    private IEnumerator _ScreenShot(Rect rect, Action callback)
     {
         Texture2D screenShot = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
         // ReadPixels has to run after the frame has finished rendering, otherwise it copies an
@@ -67,11 +65,11 @@ public class ScreenShotManager : BaseManager<ScreenShotManager>
         screenShot.Apply();
 
         byte[] bytes = screenShot.EncodeToPNG();
+        UnityEngine.Object.Destroy(screenShot);
         string filename = mFullPicPath;
         File.WriteAllBytes(filename, bytes);
-        if (mCallBack != null)
-            mCallBack();
-        mCallBack = null;
+        if (callback != null)
+            callback();
     }
 
     public string GetPicturePath()

@@ -2,6 +2,7 @@
  * Plays the default microphone back through a looping AudioSource and logs its loudness in
  * decibels every frame.
  */
+using System.Collections;
 using UnityEngine;
 
 public class SoundTest : MonoBehaviour
@@ -9,13 +10,14 @@ public class SoundTest : MonoBehaviour
     public AudioSource AudioInput;
     public MicrophoneListener ml;
     // Use this for initialization
-    void Start()
+    IEnumerator Start()
     {
         AudioInput.clip = Microphone.Start(null, true, 999, 44100);   // 999 - max length of the recording, can be less
         AudioInput.loop = true;
-        // Spins until the microphone has written its first sample, so playback starts with data.
+        // Waits, a frame at a time, until the microphone has written its first sample, so playback
+        // starts with data.
         while (!(Microphone.GetPosition(string.Empty) > 0))
-            ;
+            yield return null;
         AudioInput.Play();
     }
 

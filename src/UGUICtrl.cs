@@ -24,8 +24,8 @@ public static class UGUICtrl
         int fFloatLineNum = fCountLine + pCountIndex;
 
         // Example: 10 items at 3 per row give 4 rows. With a cell height of 100 and spacing of 20,
-        // the height is 120*3+100 = 460. A single row gives 0.
-        float fGridHeight = (grid.cellSize.y + grid.spacing.y) * (fFloatLineNum - 1) + (fFloatLineNum <= 1 ? 0 : grid.cellSize.y);
+        // the height is 120*3+100 = 460. A single row gives the cell height.
+        float fGridHeight = (grid.cellSize.y + grid.spacing.y) * (fFloatLineNum - 1) + (fFloatLineNum < 1 ? 0 : grid.cellSize.y);
         RectTransform scrollRect = grid.transform.parent.GetComponent<RectTransform>();
         if (fGridHeight < scrollRect.sizeDelta.y)
         {
@@ -56,7 +56,7 @@ public static class UGUICtrl
         }
         int fFloatLineNum = fCountLine + pCountIndex;
 
-        float fGridHeight = (grid.cellSize.y + grid.spacing.y) * (fFloatLineNum - 1) + (fFloatLineNum <= 1 ? 0 : grid.cellSize.y);
+        float fGridHeight = (grid.cellSize.y + grid.spacing.y) * (fFloatLineNum - 1) + (fFloatLineNum < 1 ? 0 : grid.cellSize.y);
 
         int subIndex = seeIndex / pPerLineNum;
         // This is the bottom of the row that holds seeIndex. Using the example above with mask 300

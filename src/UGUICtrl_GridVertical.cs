@@ -79,7 +79,7 @@ public class UGUICtrl_GridVertical
 		mCellHeight = grid.cellSize.y;
 		mSpaceHeight = grid.spacing.y;
 		mFloorHeight = mCellHeight + mSpaceHeight;
-		mAllHeight = (mCellHeight + mSpaceHeight) * (float)(mLineNum - 1) + ((mLineNum <= 1) ? 0f : mCellHeight);
+		mAllHeight = (mCellHeight + mSpaceHeight) * (float)(mLineNum - 1) + ((mLineNum < 1) ? 0f : mCellHeight);
 		mMaskHeight = maskHeight;
 		mFloatLineNum = floatLineNum;
 		mSr = mGrid.transform.parent.GetComponent<ScrollRect>();
@@ -111,6 +111,7 @@ public class UGUICtrl_GridVertical
 	{
 		mIsRunning = true;
 		mDelayRun = 0;
+		mFirstShowIndex.Clear();
 		mFirstShowFlag = true;
 		_MaskNoBiewSubItemUpdate();
 		HideItem();
@@ -205,6 +206,7 @@ public class UGUICtrl_GridVertical
 
 	public void EndMaskNoViewSubItem()
 	{
+		mIsRunning = false;
 		mGrid.enabled = true;
 	}
 }

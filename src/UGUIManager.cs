@@ -37,7 +37,7 @@ public class UGUIManager:BaseManager<UGUIManager>
             ui.resource.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
             ui.resource.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
             ui.name = name.getSubStringBeginWithChar('_');
-            ui.animator = go.GetComponent<Animator>();
+            ui.animator = ui.resource.GetComponent<Animator>();
             ui.Init();
             if (name.Equals("UGUI_Loading"))
             {
@@ -164,7 +164,7 @@ public class UGUIManager:BaseManager<UGUIManager>
             ui.resource.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
             ui.resource.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
             ui.name = name.getSubStringBeginWithChar('_');
-            ui.animator = go.GetComponent<Animator>();
+            ui.animator = ui.resource.GetComponent<Animator>();
             ui.animationSpeed = animationSpeed;
             if (name.Equals("UGUI_Loading"))
             {

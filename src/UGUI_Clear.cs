@@ -56,7 +56,6 @@ public class UGUI_Clear : UIBase
             {
                 gameAnalyticsButton("ReTry");
                 Single<Global>.m_Instance.mGameMain.ResetHeroTransform();
-                OpenBtnSound();
                 Single<FadeManager>.m_Instance.StartFade(0.5f, new Action(() =>
                 {
                     Single<Global>.m_Instance.ReloadBanner();
@@ -145,7 +144,7 @@ public class UGUI_Clear : UIBase
 
     public override void Run(float SecTime)
     {
-        if (Input.GetKeyDown(KeyCode.A))
+        if (Single<Global>.m_Instance.IsDebug && Input.GetKeyDown(KeyCode.A))
         {
             AddCherry(10);
         }
@@ -255,7 +254,7 @@ public class UGUI_Clear : UIBase
 
     public void AddCherry(int num)
     {
-        m_BtvAddCherry = new clTimerBetweenValue(0.5f, (float)Single<Global>.m_Instance.mPlayerData.GetCherryNum(), (float)(Single<Global>.m_Instance.mPlayerData.GetCherryNum() + num), false);
+        clTimerBetweenValue btv = m_BtvAddCherry = new clTimerBetweenValue(0.5f, (float)Single<Global>.m_Instance.mPlayerData.GetCherryNum(), (float)(Single<Global>.m_Instance.mPlayerData.GetCherryNum() + num), false);
         Single<Global>.m_Instance.mPlayerData.AddCherryNum(num);
         sk.gameObject.SetActive(true);
         sk.AnimationState.ClearTracks();
@@ -263,7 +262,7 @@ public class UGUI_Clear : UIBase
         Single<AudioManager>.m_Instance.AddSound("yintao");
         Single<TimeTaskManager>.m_Instance.AddAimTimeTask(0.7f, new Action(() =>
         {
-            m_BtvAddCherry.mbIsStarted = true;
+            btv.mbIsStarted = true;
             AddCherryAudioCount = 0;
         }));
         CancelAutoUnlock();

@@ -202,7 +202,7 @@ public class UGUI_LevelChoose : UIBase
 
     public override void Run(float SecTime)
     {
-        if (Input.GetKeyDown(KeyCode.S))
+        if (Input.GetKeyDown(KeyCode.S) && !CheckIsLock())
         {
             Lock();
             Single<FadeManager>.m_Instance.StartFade(0.5f, () =>

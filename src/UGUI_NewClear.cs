@@ -243,7 +243,7 @@ public class UGUI_NewClear : UIBase
 
     public void AddCherry(int num)
     {
-        m_BtvAddCherry = new clTimerBetweenValue(0.5f, Single<Global>.m_Instance.mPlayerData.GetCherryNum(), Single<Global>.m_Instance.mPlayerData.GetCherryNum() + num);
+        clTimerBetweenValue btv = m_BtvAddCherry = new clTimerBetweenValue(0.5f, Single<Global>.m_Instance.mPlayerData.GetCherryNum(), Single<Global>.m_Instance.mPlayerData.GetCherryNum() + num);
         Single<Global>.m_Instance.mPlayerData.AddCherryNum(num);
 
 
@@ -255,7 +255,7 @@ public class UGUI_NewClear : UIBase
 
         Single<TimeTaskManager>.m_Instance.AddAimTimeTask(0.7f, delegate {
 
-            m_BtvAddCherry.mbIsStarted = true;
+            btv.mbIsStarted = true;
             AddCherryAudioCount = 0;
         });
 

@@ -29,6 +29,18 @@ public class ToolTests
         m.Update(0.25f);
         m.Update(0.25f);
         Assert.Equal(1, fired);
+
+        // A callback that stops an earlier task loses no other task; one that clears the list ends the pass.
+        Timer.TimeTask early = m.AddAimTimeTask(5f, () => fired += 100);
+        m.AddAimTimeTask(0.1f, () => m.Stop(early));
+        m.AddAimTimeTask(0.3f, () => fired++);
+        m.Update(0.2f);
+        m.Update(0.2f);
+        Assert.Equal(2, fired);
+        m.AddAimTimeTask(0.1f, m.Clear);
+        m.AddAimTimeTask(0.1f, () => fired++);
+        m.Update(0.2f);
+        Assert.Equal(2, fired);
     }
 
     [Fact]
@@ -202,6 +214,10 @@ public class ToolTests
         Assert.False(grid.enabled);
         gv.EndMaskNoViewSubItem();
         Assert.True(grid.enabled);
+        // Once ended, updates leave the rows to the layout.
+        grid.transform.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = 0f;
+        gv.MaskNoBiewSubItemUpdate();
+        Assert.Equal("1011111100", Rows());
     }
 
     [Theory]

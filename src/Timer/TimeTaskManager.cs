@@ -172,13 +172,13 @@ public class TimeTaskManager : BaseManager<TimeTaskManager>
         {
             return;
         }
-        for (int i = 0; i < mNormalTimeTask.Count; i++)
+        // Runs a copy of the list, since a callback may Clear it or Stop tasks; a task stopped on the
+        // way is not run, and a finished one is removed by itself, not by its old index.
+        foreach (Timer.TimeTask tk in mNormalTimeTask.ToArray())
         {
-            if (mNormalTimeTask[i].Run(SecTime))
+            if (mNormalTimeTask.Contains(tk) && tk.Run(SecTime))
             {
-                mNormalTimeTask.RemoveAt(i);
-                // Steps back so the task that moved into index i is not skipped.
-                i--;
+                mNormalTimeTask.Remove(tk);
             }
         }
     }
