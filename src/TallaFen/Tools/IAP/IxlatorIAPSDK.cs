@@ -231,7 +231,7 @@ namespace TallaFen.Tools.IAP
 
         public static void authenticateLocalPlayer()
         {
-            getAndroidJavaClass().CallStatic("authenticateLocalPlayer", new object[0]);
+            getAndroidJavaClass()?.CallStatic("authenticateLocalPlayer", new object[0]);
         }
 
         public static void submitScoreToCatagory(int score, string chcat)
@@ -245,12 +245,12 @@ namespace TallaFen.Tools.IAP
 			{
 				chcat
 			};
-            getAndroidJavaClass().CallStatic("showLeaderboard", callsParams);
+            getAndroidJavaClass()?.CallStatic("showLeaderboard", callsParams);
         }
 
         public static void showGameCenter()
         {
-            getAndroidJavaClass().CallStatic("showGameCenter", new object[0]);
+            getAndroidJavaClass()?.CallStatic("showGameCenter", new object[0]);
         }
 
         public static void reportAchievement(string identifier, int percentComplete, int showCompletionBanner)
@@ -325,14 +325,14 @@ namespace TallaFen.Tools.IAP
 			{
 				pTestData
 			};
-            getAndroidJavaClass().CallStatic("setTestFunc2", callsParams);
+            getAndroidJavaClass()?.CallStatic("setTestFunc2", callsParams);
         }
 
         public static void setTestFuncCallBack(string gameObjectName, testFuncCallback pTestCallback)
         {
             try
             {
-                subscribeUnityCallBackFunctions(0, gameObjectName, pTestCallback.Method.Name);
+                subscribeUnityCallBackFunctions(CALLBACK_TYPE_NATIVE_TEST_FUNCTION, gameObjectName, pTestCallback.Method.Name);
             }
             catch (Exception ex)
             {
@@ -372,7 +372,7 @@ namespace TallaFen.Tools.IAP
 				itemNames,
 				itemNames.Length
 			};
-            getAndroidJavaClass().CallStatic("declareNoneConsumableProducts", callsParams);
+            getAndroidJavaClass()?.CallStatic("declareNoneConsumableProducts", callsParams);
         }
 
         public static void faceBook(string sName, string sID)
@@ -385,7 +385,7 @@ namespace TallaFen.Tools.IAP
 			{
 				sName
 			};
-            getAndroidJavaClass().CallStatic("instagram", callsParams);
+            getAndroidJavaClass()?.CallStatic("instagram", callsParams);
         }
 
         public static void twitter(string sName)
@@ -410,7 +410,7 @@ namespace TallaFen.Tools.IAP
 			{
 				sName
 			};
-            getAndroidJavaClass().CallStatic("gameAnalyticsChargeSuccess", callsParams);
+            getAndroidJavaClass()?.CallStatic("gameAnalyticsChargeSuccess", callsParams);
         }
 
         public static void gameAnalyticsMissionBegin(string sName)
@@ -419,7 +419,7 @@ namespace TallaFen.Tools.IAP
 			{
 				sName
 			};
-            getAndroidJavaClass().CallStatic("gameAnalyticsMissionBegin", callsParams);
+            getAndroidJavaClass()?.CallStatic("gameAnalyticsMissionBegin", callsParams);
         }
 
         public static void gameAnalyticsMissionComplete(string sName)
@@ -428,7 +428,7 @@ namespace TallaFen.Tools.IAP
 			{
 				sName
 			};
-            getAndroidJavaClass().CallStatic("gameAnalyticsMissionComplete", callsParams);
+            getAndroidJavaClass()?.CallStatic("gameAnalyticsMissionComplete", callsParams);
         }
 
         public static void gameAnalyticsMissionFailed(string sName, string sCause)
@@ -438,7 +438,7 @@ namespace TallaFen.Tools.IAP
 				sName,
 				sCause
 			};
-            getAndroidJavaClass().CallStatic("gameAnalyticsMissionFailed", callsParams);
+            getAndroidJavaClass()?.CallStatic("gameAnalyticsMissionFailed", callsParams);
         }
 
         public static void gameAnalyticsEvent(string sName)

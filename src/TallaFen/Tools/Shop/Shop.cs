@@ -482,6 +482,8 @@ namespace TallaFen.Tools.Shop
             }
 
             ids[arrayLen - 1] = Marshal.StringToCoTaskMemAnsi(NoAdsID);
+            foreach (IntPtr id in ids)
+                Marshal.FreeCoTaskMem(id);
         }
         internal void RaiseButtonEvent(ShopButtonType pButton, IShopItem pItem)
         {

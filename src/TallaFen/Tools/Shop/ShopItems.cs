@@ -15,7 +15,7 @@ namespace TallaFen.Tools.Shop
                 return this.items;
             }
 
-            this.items = new List<IShopItem>();
+            List<IShopItem> tItems = new List<IShopItem>();
 
             int tItemsCount = this.transform.childCount;
             List<string> tNames = new List<string>(tItemsCount);
@@ -34,12 +34,12 @@ namespace TallaFen.Tools.Shop
                     throw new Exception("duplicate item name:" + tItem.Name);
                 }
 
-                this.items.Add(tItem);
+                tItems.Add(tItem);
 
                 tNames.Add(tItem.Name);
             }
 
-            return this.items;
+            return this.items = tItems;
         }
     }
 }

@@ -215,7 +215,7 @@ namespace TallaFen.Tools.Shop.View
 				CaculateScale(currentItem);
 			else
 			{
-				mLeftScrolledCount = diff;
+				mLeftScrolledCount += diff;
 				Drag(diff * mItemWidthInPixels);
 				mTotalLeftOffset = 0f;
 			}
