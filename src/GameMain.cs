@@ -56,6 +56,7 @@ public class GameMain : MonoBehaviour
     public int changeHeroIndex = 1;
 
     private float saveHeroAnimationSpeed;
+    private Vector2 saveHeroVelocity;
 
 	void Start()
 	{
@@ -528,6 +529,7 @@ public class GameMain : MonoBehaviour
 
     public void Pause()
     {
+        saveHeroVelocity = HeroObj.GetComponent<Rigidbody2D>().velocity;
         RemoveRigid();
         saveHeroAnimationSpeed = mHeroSk.timeScale;
         mHeroSk.timeScale = 0;
@@ -536,6 +538,7 @@ public class GameMain : MonoBehaviour
     public void Resume()
     {
         AddRigid();
+        HeroObj.GetComponent<Rigidbody2D>().velocity = saveHeroVelocity;
         mHeroSk.timeScale = saveHeroAnimationSpeed;
     }
 

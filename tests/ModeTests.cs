@@ -153,6 +153,14 @@ public class ModeTests
     }
 
     [Fact]
+    public void PauseInTheAirKeepsTheJumpOnContinue()
+    {
+        string[] s = Shows(Stage1 + "voice 1\nwait 0.05\nvoice 0\nclick UGUI_GameRun/Pause/click\nwait 0.5\nshow\nclick UGUI_Pause/continue\nwait 0.3\nshow");
+        float[] y = s.Take(2).Select(show => float.Parse(Regex.Match(show, @"hero: \w+ x=\S+ y=(-?[\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
+        Assert.True(y[1] > y[0] + 1f);
+    }
+
+    [Fact]
     public void SensitivitySliderMakesTheSameVoiceRunStandOrJump()
     {
         string[] s = Shows(Stage1 + "voice 0.05\nwait 0.5\nshow\nslide UGUI_GameRun/Slider 0\nwait 0.5\nshow\nslide UGUI_GameRun/Slider 1\nwait 0.2\nshow");
