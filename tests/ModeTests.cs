@@ -13,6 +13,7 @@ public class ModeTests
     const string OldMenu = Marathon + "voice 0.1\nwait 0.5\nvoice 0\nwait 1\nclick UGUI_ClearEndless/home\nwait 1\n";
 
     static float X(string show) => float.Parse(Regex.Match(show, @"hero: \w+ x=(-?[\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+    static float Y(string show) => float.Parse(Regex.Match(show, @"hero: \w+ x=\S+ y=(-?[\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
 
     [Fact]
     public void StageQuietStandsSoftRunsLoudJumpsTheGapAndWinsOpeningTheNextStage()
@@ -156,8 +157,7 @@ public class ModeTests
     public void PauseInTheAirKeepsTheJumpOnContinue()
     {
         string[] s = Shows(Stage1 + "voice 1\nwait 0.05\nvoice 0\nclick UGUI_GameRun/Pause/click\nwait 0.5\nshow\nclick UGUI_Pause/continue\nwait 0.3\nshow");
-        float[] y = s.Take(2).Select(show => float.Parse(Regex.Match(show, @"hero: \w+ x=\S+ y=(-?[\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
-        Assert.True(y[1] > y[0] + 1f);
+        Assert.True(Y(s[1]) > Y(s[0]) + 1f);
     }
 
     [Fact]
