@@ -356,6 +356,7 @@ public class PlayerData
         tempMain.heroSk.skeletonDataAsset = tempAssetModel0;
         tempMain.heroSk.material = tempMatModel0;
         tempMain.heroSk.Initialize(true);
+        ResourcesLoader.unLoadUnuseAsset();
     }
 
     /// <summary>

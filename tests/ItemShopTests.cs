@@ -45,8 +45,8 @@ public class ItemShopTests
     }
 
     [Theory]
-    [InlineData("item.crown:USD:$0.99:1", "$0.99")]
-    [InlineData("item.crown:HKD:HK$8.00:1", "HK $8.00")]
+    [InlineData("item.crown:USD:$0.99:1", "$ 0.99")]
+    [InlineData("item.crown:HKD:HK$8.00:1", "HK$ 8.00")]
     public void MoneyItemShowsNoPriceUntilTheCallbacksRefusesPurchaseAndStaysLocked(string answer, string price)
     {
         string dir = GameRun.NewDataDir();
@@ -77,7 +77,7 @@ public class ItemShopTests
         string[] s = Shows(Price + Open + Fling + Prev + "send Shop purchaseCallBack " + failed + "\nshow\n"
             + "send Shop purchaseCallBack item.crown:::::1:::::USD:::::receipt:::::sign\nshow", dir);
         Assert.Contains(P + "ItemCount: \"1 / 5\"", s[0]);
-        Assert.Contains(P + "ConfirmBtn/Text: \"$0.99\"", s[0]);
+        Assert.Contains(P + "ConfirmBtn/Text: \"$ 0.99\"", s[0]);
         Assert.Contains(log, s[0]);
         Assert.Contains(P + "ItemCount: \"2 / 5\"", s[1]);
         Assert.Contains(P + "ConfirmBtn [image btn_enabled]", s[1]);

@@ -994,7 +994,7 @@ namespace TallaFen.Tools.Shop
                 ch = pContent[i];
                 if (char.IsNumber(ch))
                 {
-                    indexNumStart = i - 1;
+                    indexNumStart = i;
                     break;
                 }
             }
