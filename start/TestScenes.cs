@@ -1,4 +1,4 @@
-// The first commit's test scenes, picked by the start's argument.
+// The game's test scenes, picked by the start's argument.
 using System.Collections.Generic;
 using System.IO;
 using Spine.Unity;

@@ -1,7 +1,7 @@
 using Xunit;
 using static GameRun;
 
-// Job 12: the hero shop UGUI_Shop, from the menu and from level choice, through the start.
+// The hero shop UGUI_Shop, from the menu and from level choice, through the start.
 public class HeroShopTests
 {
     const string Grid = "UGUI_Shop(Clone)/board/grid/";

@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Job 16: the item shop library (TallaFen.Tools.Shop) in the scene, driven as the game and the SDK drive it.
+// The item shop library (TallaFen.Tools.Shop) in the scene, driven as the game and the SDK drive it.
 public class ItemShopTests
 {
     const string P = "ShopCanvas/PurchasePanel/";

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static GameRun;
 
-// Jobs 6-11, 13 and 15: the four modes, pause, sensitivity, the old menu and the SDK's messages, through the start.
+// The four modes, pause, sensitivity, the old menu and the SDK's messages, through the start.
 public class ModeTests
 {
     const string Stage1 = CloseHelp + "click UGUI_NewMain/btnBoard/stage\nwait 1\nclick UGUI_LevelChoose/centerDown/mask/sv/grid/item1\nwait 1\n";

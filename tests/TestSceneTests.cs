@@ -1,6 +1,6 @@
 using Xunit;
 
-// The first commit's test scenes, run through the start.
+// The game's test scenes, run through the start.
 public class TestSceneTests
 {
     [Fact]

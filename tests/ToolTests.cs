@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The first commit's tools that no screen calls, through their own code.
+// The game's tools that no screen calls, through their own code.
 [Collection("Engine")]
 public class ToolTests
 {
