@@ -79,7 +79,7 @@ public class UGUICtrl_GridVertical
 		mCellHeight = grid.cellSize.y;
 		mSpaceHeight = grid.spacing.y;
 		mFloorHeight = mCellHeight + mSpaceHeight;
-		mAllHeight = (mCellHeight + mSpaceHeight) * (float)(mLineNum - 1) + ((mLineNum < 1) ? 0f : mCellHeight);
+		mAllHeight = (mCellHeight + mSpaceHeight) * (mLineNum - 1) + ((mLineNum < 1) ? 0f : mCellHeight);
 		mMaskHeight = maskHeight;
 		mFloatLineNum = floatLineNum;
 		mSr = mGrid.transform.parent.GetComponent<ScrollRect>();
@@ -93,12 +93,12 @@ public class UGUICtrl_GridVertical
 			GridRange gridRange = new GridRange();
 			for (int j = 0; j < perLineNum; j++)
 			{
-				int num = i * perLineNum + j + mItemBeginIndex;
-				if (num >= grid.transform.childCount)
+				int childIndex = i * perLineNum + j + mItemBeginIndex;
+				if (childIndex >= grid.transform.childCount)
 				{
 					continue;
 				}
-				gridRange.AddObj(grid.transform.GetChild(num).gameObject);
+				gridRange.AddObj(grid.transform.GetChild(childIndex).gameObject);
 			}
 			mGridRanges.Add(gridRange);
 		}
@@ -167,40 +167,40 @@ public class UGUICtrl_GridVertical
 
 	public void _MaskNoBiewSubItemUpdate()
 	{
-		float num = 1f - mSr.verticalNormalizedPosition;
-		float num2 = mBeginCenterPos + (mEndCenterPos - mBeginCenterPos) * num;
-		float num3 = num2 - mHalfHeight - (float)mFloatLineNum * mFloorHeight;
-		float num4 = num2 + mHalfHeight + (float)mFloatLineNum * mFloorHeight;
-		int num5 = (int)(num3 / mFloorHeight);
-		int num6 = (int)(num4 / mFloorHeight);
-		if (num5 < 0)
+		float scrollRate = 1f - mSr.verticalNormalizedPosition;
+		float centerPos = mBeginCenterPos + (mEndCenterPos - mBeginCenterPos) * scrollRate;
+		float showTop = centerPos - mHalfHeight - mFloatLineNum * mFloorHeight;
+		float showBottom = centerPos + mHalfHeight + mFloatLineNum * mFloorHeight;
+		int firstLine = (int)(showTop / mFloorHeight);
+		int lastLine = (int)(showBottom / mFloorHeight);
+		if (firstLine < 0)
 		{
-			num5 = 0;
+			firstLine = 0;
 		}
-		if (num6 >= mGridRanges.Count)
+		if (lastLine >= mGridRanges.Count)
 		{
-			num6 = mGridRanges.Count - 1;
+			lastLine = mGridRanges.Count - 1;
 		}
-		for (int i = num5; i <= num6; i++)
+		for (int i = firstLine; i <= lastLine; i++)
 		{
 			mGridRanges[i].Show();
 		}
 		if (mFirstShowFlag)
 		{
-			for (int j = num5; j <= num6; j++)
+			for (int j = firstLine; j <= lastLine; j++)
 			{
 				mFirstShowIndex.Add(j);
 			}
 		}
-		int num7 = num5 - 1;
-		int num8 = num6 + 1;
-		if (num7 >= 0 && num7 < mGridRanges.Count)
+		int lineAbove = firstLine - 1;
+		int lineBelow = lastLine + 1;
+		if (lineAbove >= 0 && lineAbove < mGridRanges.Count)
 		{
-			mGridRanges[num7].Hide();
+			mGridRanges[lineAbove].Hide();
 		}
-		if (num8 >= 0 && num8 < mGridRanges.Count)
+		if (lineBelow >= 0 && lineBelow < mGridRanges.Count)
 		{
-			mGridRanges[num8].Hide();
+			mGridRanges[lineBelow].Hide();
 		}
 	}
 
