@@ -472,22 +472,22 @@ public class GameMain : MonoBehaviour
             return -100f;
         }
 
-		float[] data = new float[256]; float a = 0; 
+		float[] data = new float[256]; float sumOfSquares = 0; 
 		AudioInput.clip.GetData(data,(Microphone.GetPosition(null) - 255 + AudioInput.clip.samples) % AudioInput.clip.samples);
 
 		int i = 0; 
 		while(i < 256)
 		{
-			a += data[i] * data[i]; 
+			sumOfSquares += data[i] * data[i]; 
 			i++; 
 		}
 
-		float result, b; 
-		result = Mathf.Sqrt(a / 256); 
-		b = 0.1f; 
-		float c = 20 * Mathf.Log10(result / b); 
-		if (c < -160) c = -160; 
-		return c; 
+		float rmsValue, refValue; 
+		rmsValue = Mathf.Sqrt(sumOfSquares / 256); 
+		refValue = 0.1f; 
+		float dbValue = 20 * Mathf.Log10(rmsValue / refValue); 
+		if (dbValue < -160) dbValue = -160; 
+		return dbValue; 
 	}
 	
 	public bool JudgeIsCouldForwardMove()

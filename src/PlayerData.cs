@@ -167,7 +167,7 @@ public class PlayerData
         jsonObject["isHelpShow"] = property;
 
         property = new Json.JsonProperty();
-        for (int i = 2; i <= 4; i++)
+        for (int i = (int)StageManager.ModeType.EndlesMode; i <= (int)StageManager.ModeType.MarathonMode; i++)
         {
             property.Add(mScoreList[(StageManager.ModeType)i]);
         }
@@ -228,7 +228,7 @@ public class PlayerData
         property = jsonObject["modeScore"];
         if (property != null)
         {
-            for (int i = 2; i <= 4; i++)
+            for (int i = (int)StageManager.ModeType.EndlesMode; i <= (int)StageManager.ModeType.MarathonMode; i++)
             {
             }
         }
@@ -508,7 +508,7 @@ public class PlayerData
 
     public bool CheckCouldBuyHero()
     {
-        bool flag = false;
+        bool couldBuy = false;
         //拥有的樱桃不足以购买最便宜的英雄
         for (int i = 4; i <= mHeroPropList.Count; i++)
         {
@@ -516,11 +516,11 @@ public class PlayerData
             {
                 if (mCherryNum >= mHeroPropList[i].GetPrice())
                 {   
-                    flag = true;
+                    couldBuy = true;
                 }
                 break;
             }
         }
-        return flag;
+        return couldBuy;
     }
 }

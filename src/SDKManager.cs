@@ -18,7 +18,7 @@ public class SDKManager : BaseManager<SDKManager>
     /// Set in Init from the scene object named SDKCallBack. Its name and methods are handed to the
     /// SDK as callback targets, so Init must run before any Set...CallBack method.
     /// </summary>
-    public SDKCallBack obj;  
+    public SDKCallBack sdkCallBack;  
     public int[] androidIndex = { 1014, 1032, 1033 };
     public int[] iosIndex = { 1011, 1030, 1031 };
     /// <summary>
@@ -82,8 +82,8 @@ public class SDKManager : BaseManager<SDKManager>
         // Requires an active scene object named SDKCallBack that carries an SDKCallBack component.
         // DontDestroyOnLoad keeps it alive after scene changes, so the handlers registered under
         // its name still exist.
-        obj = GameObject.Find("SDKCallBack").GetComponent<SDKCallBack>();      
-        DontDestroyOnLoad(obj.gameObject);
+        sdkCallBack = GameObject.Find("SDKCallBack").GetComponent<SDKCallBack>();      
+        DontDestroyOnLoad(sdkCallBack.gameObject);
 
         // No callbacks are registered on iOS. SetAppwallCallBack has an empty body, so only the
         // exit and audio handlers reach the SDK.
@@ -178,12 +178,12 @@ public class SDKManager : BaseManager<SDKManager>
     }
 
     /// <summary>
-    /// Registers obj's AudioBeginCallBack and AudioEndCallBack with the SDK under obj's name. obj
+    /// Registers sdkCallBack's AudioBeginCallBack and AudioEndCallBack with the SDK under sdkCallBack's name. sdkCallBack
     /// must already be set by Init.
     /// </summary>
     public void SetAudioCallBack()
     {
-        TallaFen.Tools.IAP.IxlatorIAPSDK.setAudioCallBack(obj.name, new delstartAudioCallBack(obj.AudioBeginCallBack), new delfinishAudioCallBack(obj.AudioEndCallBack));
+        TallaFen.Tools.IAP.IxlatorIAPSDK.setAudioCallBack(sdkCallBack.name, new delstartAudioCallBack(sdkCallBack.AudioBeginCallBack), new delfinishAudioCallBack(sdkCallBack.AudioEndCallBack));
     }
 
     public void SetNoAdsCallBack()
@@ -191,12 +191,12 @@ public class SDKManager : BaseManager<SDKManager>
     }
 
     /// <summary>
-    /// Registers obj's AppWallExitCallBack under obj's name, so it shares the same Init
+    /// Registers sdkCallBack's AppWallExitCallBack under sdkCallBack's name, so it shares the same Init
     /// precondition.
     /// </summary>
     public void SetAppWallExitCallBack()
     {
-        TallaFen.Tools.IAP.IxlatorIAPSDK.setAppWallExitApplicaitonCallBack(obj.name, new delAppWallExitApplicationCallBack(obj.AppWallExitCallBack));     
+        TallaFen.Tools.IAP.IxlatorIAPSDK.setAppWallExitApplicaitonCallBack(sdkCallBack.name, new delAppWallExitApplicationCallBack(sdkCallBack.AppWallExitCallBack));     
     }
 
     public void SetPushADCallBack()

@@ -34,12 +34,12 @@ public class SoundTest : MonoBehaviour
         float RefValue = 0.1f;
         float[] data = new float[QSamples]; ;
         AudioInput.GetOutputData(data, 0);
-        float a = 0;
-        for (int i = 0; i < 1024; i++)
+        float sumOfSquares = 0;
+        for (int i = 0; i < QSamples; i++)
         {
-            a += data[i] * data[i];
+            sumOfSquares += data[i] * data[i];
         }
-        float rmsValue = Mathf.Sqrt(a / QSamples);
+        float rmsValue = Mathf.Sqrt(sumOfSquares / QSamples);
         // Decibels relative to 0.1: an RMS of 0.1 gives 0 dB and 0.01 gives -20 dB; silence gives
         // negative infinity, which the clamp below turns into -160.
         float dbValue = 20 * Mathf.Log10(rmsValue / RefValue);

@@ -463,10 +463,10 @@ public class UGUIManager:BaseManager<UGUIManager>
             {
                 for (int i = 0, n = tra1.childCount; i < n; i++)
                 {
-                    Transform obj = tra1.Find("item" + (i + 1) + "/text");
-                    if (obj)
+                    Transform itemText = tra1.Find("item" + (i + 1) + "/text");
+                    if (itemText)
                     {
-                        obj.gameObject.GetComponent<Text>().text = "关卡 " + (i + 1);
+                        itemText.gameObject.GetComponent<Text>().text = "关卡 " + (i + 1);
                     }
                 }
             }

@@ -16,7 +16,7 @@ namespace TallaFen.Tools.Shop.View
 
 		public event Action<IShopItem> CurrentItemChanged;
 
-		private float mScreenWidthInPixels;
+		private float mScreenWidthInWorld;
 		private int mLeftScrolledCount = 0;
 
 		private Vector3 mMouseDownPosition;
@@ -38,7 +38,7 @@ namespace TallaFen.Tools.Shop.View
 		private IShopItem mItemOnShow;
 		private bool mScrolling;
 
-		private float mItemWidthInPixels = 1f;
+		private float mItemWidthInWorld = 1f;
 
 		private float mMinScrollDistance;
 		private float mMaxScrollDistance;
@@ -160,8 +160,8 @@ namespace TallaFen.Tools.Shop.View
 			ResetControl();
 			PositionItems();
 
-			mMinScrollDistance = -mItemWidthInPixels + 0.1f;
-			mMaxScrollDistance = mItems.Count * mItemWidthInPixels - 0.1f;
+			mMinScrollDistance = -mItemWidthInWorld + 0.1f;
+			mMaxScrollDistance = mItems.Count * mItemWidthInWorld - 0.1f;
 
 			gameObject.SetActive(true);
 		}
@@ -173,10 +173,10 @@ namespace TallaFen.Tools.Shop.View
 			var pos = new Vector3(0f, pixelY, pixelZ);
 			var pos2 = new Vector3(0f + pLength, pixelY, pixelZ);
 
-			var worldPoint = pCamera.ScreenToViewportPoint(pos);
-			var worldPoint2 = pCamera.ScreenToViewportPoint(pos2);
+			var viewportPoint = pCamera.ScreenToViewportPoint(pos);
+			var viewportPoint2 = pCamera.ScreenToViewportPoint(pos2);
 
-			return worldPoint2.x - worldPoint.x;
+			return viewportPoint2.x - viewportPoint.x;
 		}
 
 		internal void ResetItemScale(IShopItem pItem)
@@ -216,7 +216,7 @@ namespace TallaFen.Tools.Shop.View
 			else
 			{
 				mLeftScrolledCount += diff;
-				Drag(diff * mItemWidthInPixels);
+				Drag(diff * mItemWidthInWorld);
 				mTotalLeftOffset = 0f;
 			}
 
@@ -254,9 +254,9 @@ namespace TallaFen.Tools.Shop.View
 			var clickEnd = new Vector3(x, y, z);
 			var worldEnd = m_Camera.ScreenToWorldPoint(clickEnd);
 
-			mItemWidthInPixels = worldEnd.x - worldStart.x;
-			ITEM_WIDTH_INVERSE = 1f / (mItemWidthInPixels);
-			mScreenWidthInPixels = mItemWidthInPixels / m_ItemWidth;
+			mItemWidthInWorld = worldEnd.x - worldStart.x;
+			ITEM_WIDTH_INVERSE = 1f / (mItemWidthInWorld);
+			mScreenWidthInWorld = mItemWidthInWorld / m_ItemWidth;
 			mLeftScrolledCount = 0;
 
 			var left = 0f;
@@ -302,8 +302,8 @@ namespace TallaFen.Tools.Shop.View
 			UpdateScrollCountOnDrag();
 
 			IShopItem centerItem = CurrentItem;
-			IShopItem leftItem = null;
 			IShopItem rightItem = null;
+			IShopItem leftItem = null;
 
 			int rightIndex;
 			int leftIndex;
@@ -321,17 +321,17 @@ namespace TallaFen.Tools.Shop.View
 
 			if (rightIndex >= 0 && rightIndex < mItems.Count)
 			{
-				leftItem = mItems[rightIndex];
+				rightItem = mItems[rightIndex];
 			}
 
 			if (leftIndex >= 0 && leftIndex < mItems.Count)
 			{
-				rightItem = mItems[leftIndex];
+				leftItem = mItems[leftIndex];
 			}
 
-			CaculateScale(rightItem);
-			CaculateScale(centerItem);
 			CaculateScale(leftItem);
+			CaculateScale(centerItem);
+			CaculateScale(rightItem);
 
 		}
 
@@ -345,7 +345,7 @@ namespace TallaFen.Tools.Shop.View
 
 			float distance = Mathf.Abs(pItem.Trans.position.x - mid.x);
 			float scale = 1f + (1f - distance * ITEM_WIDTH_INVERSE) * m_ScaleIncrement;
-			if (distance >= mItemWidthInPixels)
+			if (distance >= mItemWidthInWorld)
 				scale = 1f;
 
 			Vector3 baseScale = (Vector3)mItemBaseScala[pItem];
@@ -356,11 +356,11 @@ namespace TallaFen.Tools.Shop.View
 		private void UpdateScrollCountOnDrag()
 		{
 			var x = transform.position.x - mBasePos.x;
-			int n = (int)(x / mItemWidthInPixels);
-			float remist = x - n * mItemWidthInPixels;
-			if (remist > mItemWidthInPixels * 0.5f)
+			int n = (int)(x / mItemWidthInWorld);
+			float remist = x - n * mItemWidthInWorld;
+			if (remist > mItemWidthInWorld * 0.5f)
 				n++;
-			if (remist < -mItemWidthInPixels * 0.5f)
+			if (remist < -mItemWidthInWorld * 0.5f)
 				n--;
 			n = -n;
 			n = n >= 0 ? n : 0;
@@ -391,19 +391,19 @@ namespace TallaFen.Tools.Shop.View
 			float dragOffset = 0;
 
 			float absOffset = Mathf.Abs(mTotalLeftOffset);
-			while (absOffset > mItemWidthInPixels)
+			while (absOffset > mItemWidthInWorld)
 			{
-				absOffset -= mItemWidthInPixels;
+				absOffset -= mItemWidthInWorld;
 			}
 
 			float offset = (mTotalLeftOffset > 0) ? absOffset : -absOffset;
 
-			if (absOffset > (mItemWidthInPixels * 0.5f))
+			if (absOffset > (mItemWidthInWorld * 0.5f))
 			{
 				if (offset > 0)
-					dragOffset = mItemWidthInPixels - offset;
+					dragOffset = mItemWidthInWorld - offset;
 				else
-					dragOffset = -mItemWidthInPixels - offset;
+					dragOffset = -mItemWidthInWorld - offset;
 
 				if (!CheckDragEnabled(dragOffset))
 					dragOffset = -offset;
@@ -524,7 +524,7 @@ namespace TallaFen.Tools.Shop.View
 			float forwardLeftOffset = 0f;
 			if (currentMousePosition.x != mMousePos.x)
 			{
-				forwardLeftOffset = (mMousePos.x - currentMousePosition.x) * SCREEN_WIDTH_INVERSE * mScreenWidthInPixels;
+				forwardLeftOffset = (mMousePos.x - currentMousePosition.x) * SCREEN_WIDTH_INVERSE * mScreenWidthInWorld;
 
 				Drag(forwardLeftOffset);
 			}
@@ -535,7 +535,7 @@ namespace TallaFen.Tools.Shop.View
 		{
 			mMouseUpPosition = Input.mousePosition;
 			mPointerUpTime = Time.time;
-			float forwardLeftOffset = (mMouseDownPosition.x - mMouseUpPosition.x) * SCREEN_WIDTH_INVERSE * mScreenWidthInPixels;
+			float forwardLeftOffset = (mMouseDownPosition.x - mMouseUpPosition.x) * SCREEN_WIDTH_INVERSE * mScreenWidthInWorld;
 			float duration = mPointerUpTime - mPointerDownTime;
 			mDragSpeed = forwardLeftOffset / duration;
 
