@@ -31,8 +31,7 @@ public class ButtonManager : BaseManager<ButtonManager>
         }
         else
         {
-            Unit tk = new Unit(img);
-            imageList.Add(img, tk);
+            imageList.Add(img, new Unit(img));
         }
     }
 
@@ -44,8 +43,7 @@ public class ButtonManager : BaseManager<ButtonManager>
         }
         else
         {
-            Unit tk = new Unit(img);
-            rawList.Add(img, tk);
+            rawList.Add(img, new Unit(img));
         }
     }
     

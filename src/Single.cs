@@ -11,8 +11,7 @@ public class Single<T> where T : new()
         {
             if (m_instance == null)
             {
-                T t = default(T);
-                m_instance = (t == null ? new T() : t);
+                m_instance = new T();
             }
             return m_instance;
         }

@@ -211,7 +211,7 @@ public class UGUI_NewMain : UIBase
 
     public void AddExiteMoreBtn(Transform tran)
     {
-        GameObject go = GameObject.Instantiate(tran.Find("btnBoard/stage").gameObject) as GameObject;
+        GameObject go = GameObject.Instantiate(tran.Find("btnBoard/stage").gameObject);
         go.AttachUGUIOnClick(delegate (GameObject b) {
             WFSDKMgr.Instance.ShowNoRewardGG(2, 3, 1);
             //退出确认弹窗

@@ -128,7 +128,7 @@ namespace TallaFen.Tools.IAP
             }
         }
 
-        public static void initBannerAndInterstitial(int bannerPosition = 0)
+        public static void initBannerAndInterstitial(int bannerPosition = BANNER_POS_BOTTOM)
         {
         }
 
@@ -208,8 +208,8 @@ namespace TallaFen.Tools.IAP
         {
             try
             {
-                subscribeUnityCallBackFunctions(3, gameObjectName, startaudiofunc.Method.Name);
-                subscribeUnityCallBackFunctions(4, gameObjectName, finishaudiofunc.Method.Name);
+                subscribeUnityCallBackFunctions(CALLBACK_TYPE_AUDIO_START, gameObjectName, startaudiofunc.Method.Name);
+                subscribeUnityCallBackFunctions(CALLBACK_TYPE_AUDIO_FINISHED, gameObjectName, finishaudiofunc.Method.Name);
             }
             catch (Exception ex)
             {
@@ -344,7 +344,7 @@ namespace TallaFen.Tools.IAP
         {
         }
 
-        public static void addPushAd(string pAppName, int pLinkAddress = 2)
+        public static void addPushAd(string pAppName, int pLinkAddress = PUSH_ADS_LINK_ADDRESS_DEFAULT)
         {
         }
 
@@ -461,8 +461,8 @@ namespace TallaFen.Tools.IAP
             {
                 AndroidJNI.AttachCurrentThread();
                 Debug.Log("test_unity_2");
-                AndroidJavaClass @static = new AndroidJavaClass("com.ixlator.mazefever.UnityPlayerActivity");
-                @static.CallStatic("LocalPush");
+                AndroidJavaClass activityClass = new AndroidJavaClass("com.ixlator.mazefever.UnityPlayerActivity");
+                activityClass.CallStatic("LocalPush");
             }
         }
 

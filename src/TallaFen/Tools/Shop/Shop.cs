@@ -81,7 +81,7 @@ namespace TallaFen.Tools.Shop
         {
             get
             {
-                var itemsCanActived = from item in this.mItems.Cast<IShopItem>()
+                var itemsCanActived = from item in this.mItems
                                       where item.IsActivated && !(item is RandomTridShopItem)
                                       select item;
 

@@ -104,11 +104,10 @@ namespace TallaFen.Tools.Shop.View
 			float speed = MAX_SPEED;
 			while (true)
 			{
-				var transform = m_ItemContainer.CurrentItem.Trans;
-				var itemAngles = transform.rotation.eulerAngles;
-				float pos = itemAngles.y + Time.deltaTime * speed;
-				itemAngles.y = pos;
-				transform.rotation = Quaternion.Euler(itemAngles);
+				var itemTrans = m_ItemContainer.CurrentItem.Trans;
+				var itemAngles = itemTrans.rotation.eulerAngles;
+				itemAngles.y += Time.deltaTime * speed;
+				itemTrans.rotation = Quaternion.Euler(itemAngles);
 
 				speed -= ACCLERATION;
 				speed = (speed < MIN_SPEED) ? MIN_SPEED : speed;

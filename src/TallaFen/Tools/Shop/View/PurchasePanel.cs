@@ -173,8 +173,7 @@ namespace TallaFen.Tools.Shop.View
 				var trans = mItemTrans[i];
 
 				var itemAngles = trans.rotation.eulerAngles;
-				float pos = itemAngles.y + Time.deltaTime * SPEED_ROTATION;
-				itemAngles.y = pos;
+				itemAngles.y += Time.deltaTime * SPEED_ROTATION;
 				trans.rotation = Quaternion.Euler(itemAngles);
 			}
 		}
